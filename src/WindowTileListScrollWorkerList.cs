@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class WindowTileListScrollWorkerList : WindowTileListScroll {
+
+	public override void SortList() 
+	{
+		// Rebuilds the list from the current workers on each call.
+		base.SortList();
+		
+		InitFromList<ManState>(StateList());
+	}
+	
+	public static List<ManState> StateList()
+	{
+		return Singleton.Instance.hrManager.GetEmpsList(ManState.ManType.Worker);
+	}
+}
