@@ -30,12 +30,12 @@ public class EnlargerDescriptionMaterial : EnlargerDescription
 			if (Singleton.Instance.gameDataManager.materialStoreList.Count >= Singleton.Instance.gameDataManager.researchStoreFactor) {
 				ret = false;
 				// Returning false after showing the dialog means the purchase never proceeds; the
-				// dialog's action only navigates to the factory offer window.
+				// dialog's action only navigates to the research window's store tab.
 				InfoActionDialogController.Instance().ShowDialog("Для дальнейшего расширения склада материалов необходимо выполнить исследования.", "Исследовать", string.Empty,
 					()=>
 					{
 						UIManager.CloseAllWindows();
-						Singleton.Instance.uiManager.ShowDefaultWindow((int)UIManager.WindowType.Factory, (int)UIManager.FactoryCategoryType.Offer);
+						Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Research, 2);
 					});
 			}
 		}	

@@ -63,7 +63,7 @@ public class HRManager
 
 		if (_machineState.OrderId != string.Empty)
 		{
-			_manState.SetLastOrderId (_machineState.OrderId);
+			_manState.SetLastOrderId (_machineState.OrderId, false);
 			_machineState.DelStopReason (_machineState, MachineState.Status.EmplLeave);
 		}
 

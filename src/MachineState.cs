@@ -492,7 +492,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
 
         // Employees below the required level are released first, then replacements are searched
         // for this machine and for all free machines.
-        Singleton.Instance.machineManager.FindEmpls4Machine(this.GetController<MachineController>(altOrigin: false), _emplLvl, true);
+        Singleton.Instance.machineManager.FindEmpls4Machine(this.GetController<MachineController>(_showError: false), _emplLvl, true);
         Singleton.Instance.machineManager.FindEmpls4FreeMachines();
     }
 
@@ -759,7 +759,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
                         () =>
                         {
                             WindowMachineStateController.Instance().CloseWindow();
-                            Singleton.Instance.uiManager.ShowDefaultWindow(DefaultWindow.Button.HrManageEmployes, ManState.ManType.Repairer);
+                            Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.EmployeeShop, (int)ManState.ManType.Repairer);
                         },
                         null
                         );
@@ -768,7 +768,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
                 {
                     WindowMachineStateController.Instance().CloseWindow();
 
-                    Singleton.Instance.hrManager.AttachMan2Machine(forRepair, this.GetController<MachineController>(altOrigin: false), this);
+                    Singleton.Instance.hrManager.AttachMan2Machine(forRepair, this.GetController<MachineController>(_showError: false), this);
                     IncRepairTime(true);
                 }
             }

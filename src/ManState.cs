@@ -211,10 +211,10 @@ public class ManState : SceneObjectState, IUIWindowTile
 
 	public void LvlUpDialog()
 	{
-		InfoActionDialogController.Instance().ShowDialog(txt: "Вы действительно хотите повысить уровень сотрудника?", 
-			textButtonOk: "Да", 
-			textButtonCancel: "Нет",
-			onButtonOkClick: LvlUp);
+		InfoActionDialogController.Instance().ShowDialog(_message: "Вы действительно хотите повысить уровень сотрудника?", 
+			_leftButtonTxt: "Да", 
+			_rightButtonTxt: "Нет",
+			_leftButtonAction: LvlUp);
 	}
 
 	///<summary> Повышает уровень рабочего </summary> 
@@ -234,7 +234,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 			this.lvl++;
 			//Изменяем id по которому, потом будем делать поиск префаба
 			this.CalcNewItemId();
-			if (this.actionState == (int)ManController.ActionState.Idle)
+			if (this.actionState == (int)ManController.ActionState.Stop)
 				this.ReSpawn();
 			else
 			{
@@ -278,9 +278,9 @@ public class ManState : SceneObjectState, IUIWindowTile
 	///<summary> Возвращает текушее состояние анимации </summary> 
 	public int CalcCurrentActionState()
 	{
-		int result = (int)ManController.ActionState.Idle;
+		int result = (int)ManController.ActionState.Stop;
 		if (this.workState == WorkState.Work)
-			result = (int)ManController.ActionState.MachineWork;
+			result = (int)ManController.ActionState.Work;
 		return result;
 	}
 
@@ -292,10 +292,10 @@ public class ManState : SceneObjectState, IUIWindowTile
 	///<summary> Признак анимации движения </summary> 
 	public bool IsMoveActionState(int _actionState)
 	{
-		return _actionState == (int)ManController.ActionState.MoveToExitDoor 
-			|| _actionState == (int)ManController.ActionState.MoveToSpawnDoor
-			|| _actionState == (int)ManController.ActionState.MoveToTarget
-			|| _actionState == (int)ManController.ActionState.MoveToTableMove;
+		return _actionState == (int)ManController.ActionState.DownLeft 
+			|| _actionState == (int)ManController.ActionState.DownRight
+			|| _actionState == (int)ManController.ActionState.UpLeft
+			|| _actionState == (int)ManController.ActionState.UpRight;
 	}
 
 	///<summary> Рабочий уже выполняет заказы и не может выполнять новый </summary> 
@@ -616,9 +616,9 @@ public class ManState : SceneObjectState, IUIWindowTile
 		else
 		{
 			// A repairer outside the workshop counts as animating. One inside counts only while in
-			// the Repairing action.
+			// the Work action (the repair animation).
 			if (Singleton.Instance.workshopState.workersInsideList.Exists(x => x.SceneObjectId == this.SceneObjectId) 
-				&& this.actionState != (int)ManController.ActionState.Repairing)
+				&& this.actionState != (int)ManController.ActionState.Work)
 				result = false;
 		}
 		return result;

@@ -120,10 +120,7 @@ public class OrderSelectMode {
 				false,
 				"#FFFFFFFF",
 				"#FFFFFFFF",
-				"Сообщение",
-				20,
-				Singleton.TextAlignmentVariants.Center,
-				Singleton.TextAlignmentVariants.Center);
+				"Сообщение");
 		} else {
 			SoundManager.Instance().PlayChoiseMachine2Order();
 		}

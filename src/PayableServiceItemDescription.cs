@@ -397,31 +397,31 @@ public class PayableServiceItemDescription : ItemDescription
 
     public static void PayAllSalaryMEMessage()
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(PayAllSalaryService());
+        MainEngineerMessageWindowController.Instance.ShowMessage(PayAllSalaryService(), null);
     }
 
     public static void ClearAllBoxesMEMessage()
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(ClearAllBoxes());
+        MainEngineerMessageWindowController.Instance.ShowMessage(ClearAllBoxes(), null);
     }
 
     public static void RepairAllMachinesMEMessage()
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(RepairAllMachines());
+        MainEngineerMessageWindowController.Instance.ShowMessage(RepairAllMachines(), null);
     }
 
     public static void MainEngineerPremiumMEMessage()
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(MainEngineerPremium());
+        MainEngineerMessageWindowController.Instance.ShowMessage(MainEngineerPremium(), null);
     }
 
     public static void FastRepairMachineMEMessage(MachineState _machineState)
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(FastRepairMachine(_machineState));
+        MainEngineerMessageWindowController.Instance.ShowMessage(FastRepairMachine(_machineState), _machineState);
     }
 
     public static void OverhaulMachineMEMessage(MachineState _machineState)
     {
-        MainEngineerMessageWindowController.Instance.ShowMessage(OverhaulMachine(_machineState));
+        MainEngineerMessageWindowController.Instance.ShowMessage(OverhaulMachine(_machineState), _machineState);
     }
 }

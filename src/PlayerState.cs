@@ -75,7 +75,7 @@ public class PlayerState
 		return result;
 	}
 
-	public void CommitBuyTrans(Singleton.Currency _currency, float _difference, int _expValue)
+	public void CommitBuyTrans(Singleton.Currency _currency, float _difference, int _expValue = 0)
 	{
 		SetDifMoneyValue(_currency, _difference);
 		AddExp(_expValue);

@@ -87,7 +87,7 @@ public class PlayersTargetEduState_BuyMaterial : PlayersTargetEduState {
 				// подсвечиваем закладку у магазина материалов
 				foreach ( TabButtonIniter tabButtonIniter in Resources.FindObjectsOfTypeAll<TabButtonIniter>() ) {
 					if ( tabButtonIniter.IsMaterialShopTab() ) {
-						tabButtonIniter.ActivateArrow();
+						tabButtonIniter.ActivateArrow(true);
 						break;
 					}
 				}

@@ -67,7 +67,7 @@ public class PlayersTargetEduState_FirstEmpl : PlayersTargetEduState {
 					// this tab is marked only when it is on screen.
 					foreach ( TabButtonIniter tabButtonIniter in Object.FindObjectsOfType<TabButtonIniter>() ) {
 						if ( tabButtonIniter.IsEngineerShopTab() ) {
-							tabButtonIniter.ActivateArrow();
+							tabButtonIniter.ActivateArrow(true);
 							break;
 						}
 					}

@@ -72,7 +72,7 @@ public class PlayersTargetEduState_PremiumResearch : PlayersTargetEduState {
 				// подсвечиваем закладку у исследований
 				foreach ( TabButtonIniter tabButtonIniter in Resources.FindObjectsOfTypeAll<TabButtonIniter>() ) {
 					if ( tabButtonIniter.IsPremiumResearchTab() ) {
-						tabButtonIniter.ActivateArrow();
+						tabButtonIniter.ActivateArrow(true);
 						break;
 					}
 				}

@@ -68,10 +68,9 @@ public class SettingController : MonoBehaviour {
 			action, 
 			null, 
 			false,
-			colorOk: "#FD5E5EFF",
-			colorCancel: "#00FF56FF",
-			titleWindow: "Сообщение",
-			titleFontSize: 20
+			_leftButtonColor: "#FD5E5EFF",
+			_rightButtonColor: "#00FF56FF",
+			_title: "Сообщение"
 		);
 	}
 

@@ -170,7 +170,7 @@ public class UIManager : MonoBehaviour
 
     public void ShowRecruitEmplWindow()
     {
-        ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.RecruitEmpl);
+        ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.EmployeeShop);
     }
 
     protected void Start()

@@ -170,7 +170,7 @@ public class WindowOrdersInfoController : WindowController
             windowTime = (int)(orderActiveState.TotalTime - orderActiveState.ProcessedTime);
             productionTimeText.text = UIManager.Int2TimeStr(windowTime);
             productionTimeActiveText.text = UIManager.Int2TimeStr(windowTime);
-            orderStateText.color = (orderActiveState.CurStatus == OrderActiveState.OrderStatus.InProgress) ? Color.white : Color.red;
+            orderStateText.color = (orderActiveState.CurStatus == OrderActiveState.Status.Process) ? Color.white : Color.red;
             orderStateText.text = orderActiveState.CurStatus.ToDescription();
             WorkshopState workshopState = Singleton.Instance.gameDataManager.workshopList.Find(x => x.WorkshopId == orderActiveState.WorkshopId);
             if(workshopState != null)
@@ -251,7 +251,7 @@ public class WindowOrdersInfoController : WindowController
         if(orderActiveState != null)
         {           
             productionTimeActiveText.text = orderActiveState.TimeLeftStr();
-            orderStateText.color = (orderActiveState.CurStatus == OrderActiveState.OrderStatus.InProgress) ? Color.white : redColorStatusText;
+            orderStateText.color = (orderActiveState.CurStatus == OrderActiveState.Status.Process) ? Color.white : redColorStatusText;
             orderStateText.text = orderActiveState.CurStatus.ToDescription();
         }
     }

@@ -87,7 +87,7 @@ public class WindowTileIniterEmplList : WindowTileIniter {
 		ManState.WorkState wState = manState.GetWorkState4EmplListWindow();
 		// Dismissal is allowed only for an employee who is free or only awaiting salary and who
 		// holds no orders.
-		leaveButton.interactable = (wState == ManState.WorkState.Free || wState == ManState.WorkState.NeedPaySalary) && manState.CountOrders() == 0;
+		leaveButton.interactable = (wState == ManState.WorkState.Idle || wState == ManState.WorkState.NeedPaySalary) && manState.CountOrders() == 0;
 	}
 
 	// инициализация плитки

@@ -93,8 +93,8 @@ public class WindowTileIniterOrderListActive : WindowTileIniter {
 			if(lastStatus != orderActiveState.CurStatus) {
 				// Sprites are swapped only when the status changes, while the fill is updated
 				// every frame.
-				progressbarImageFull.sprite = (orderActiveState.CurStatus == OrderActiveState.Status.Progress) ? progressFullGreenSprite : progressFullRedSprite;			
-				progressbarImageBlank.sprite = (orderActiveState.CurStatus == OrderActiveState.Status.Progress) ? progressBlankGreenSprite : progressBlankRedSprite;
+				progressbarImageFull.sprite = (orderActiveState.CurStatus == OrderActiveState.Status.Process) ? progressFullGreenSprite : progressFullRedSprite;			
+				progressbarImageBlank.sprite = (orderActiveState.CurStatus == OrderActiveState.Status.Process) ? progressBlankGreenSprite : progressBlankRedSprite;
 				lastStatus = orderActiveState.CurStatus;
 			}
 		}

@@ -60,7 +60,7 @@ public class WindowTileIniterOrderListAll : WindowTileIniter {
 		// описание для заказчика
 		orderDescriptionText.text = orderDescription.description;
 		// текст с значениями профита
-		profitText.text = UIManager.BuildProfitOrderTextMultiColor(orderDescription);
+		profitText.text = UIManager.BuildProfitOrderTextMultiColor(orderDescription, " / ");
 		// недоступность станков, диадпазонов, материалов
 		UpdateValidIcons(orderDescription);
 		// текст для больших экранов
