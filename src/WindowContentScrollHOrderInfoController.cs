@@ -1,0 +1,14 @@
+/// <summary>
+/// Horizontal list of the machines, staff or materials an order needs; every tile is told the order
+/// so it can compare what is available with what is needed.
+/// </summary>
+public class WindowContentScrollHOrderInfoController : WindowContentScrollController
+{
+	public OrderDescription orderDescription;
+
+	protected override void InitTile(WindowTileIniter _tile)
+	{
+		((WindowTileIniterOrderInfoItem)_tile).orderDescription = orderDescription;
+		base.InitTile(_tile);
+	}
+}
