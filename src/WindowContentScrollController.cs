@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Base of the scrolling lists of a window tab: builds one tile per visible item of the tab's
 /// scrollItemList under scrollContent, then the enlarger tile when the tab has one. The tiles are
-/// rebuilt on every Init when the tab needs it, otherwise built once.
+/// rebuilt on every Init when the tab needs it; otherwise they are built once and initialised again.
 /// </summary>
 public abstract class WindowContentScrollController : WindowContentController
 {
@@ -25,6 +25,14 @@ public abstract class WindowContentScrollController : WindowContentController
 		if (windowTabContent.needReinit || !tilesBuilt)
 		{
 			BuildTiles();
+		}
+		else
+		{
+			foreach (WindowTileIniter tile in tileList)
+			{
+				tile.Reset();
+				InitTile(tile);
+			}
 		}
 	}
 
