@@ -257,6 +257,14 @@ public class GameManager : MonoBehaviour
 
     }
 	void Update(){
+		Singleton.Instance.orderManager.UpdateStates ();
+		Singleton.Instance.hrManager.UpdateStates ();
+		Singleton.Instance.researchManager.UpdateStates ();
+		WorkshopState.UpdateStates ();
+		Singleton.Instance.uiManager.UpdateStates ();
+		Singleton.Instance.machineManager.UpdateRepairedMachines ();
+		InfoActionDialogController.Instance ().ShowMessageFromQueue ();
+		MainEngineerMessageWindowController.Instance.ShowMessageFromQueue ();
 	}
 
 	public void SaveGame()
