@@ -1,0 +1,64 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start: the main scene, a new game, the save and its coming back (jobs 1 and 2).</summary>
+public class StartTests
+{
+	[Fact]
+	public void NewGameStartsInWorkshopOneWithTheTutorial()
+	{
+		string dataDir = TestGame.Start();
+
+		Assert.Equal("1", Singleton.Instance.workshopState.WorkshopId);
+		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyRUB);
+		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyGold);
+		Assert.Equal(1, TestGame.Data.playerState.Lvl);
+		Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.EduHello));
+		string screen = TestGame.Screen();
+		Assert.Contains("workshopNameText: Цех № 1", screen);
+		Assert.Contains("Приветствуем вас на вашем заводе", screen);
+		Assert.True(File.Exists(Path.Combine(dataDir, "BkpSave", "GameDataManager__0001.dat")));
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void SavedGameComesBackAfterReload()
+	{
+		string dataDir = TestGame.Start();
+		TestGame.Data.playerState.CommitBuyTrans(Singleton.Currency.RUB, -100000f, 30);
+		float money = TestGame.Data.playerState.MoneyRUB;
+		TestGame.Run("pause");
+
+		TestGame.Start(dataDir);
+
+		Assert.Equal(money, TestGame.Data.playerState.MoneyRUB);
+		Assert.True(money < 999888888f - 90000f);
+		Assert.Equal(2, TestGame.Data.playerState.Lvl);
+		Assert.False(TestGame.Data.isFirstRun);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void PlacedMachineSurvivesTheGamesOwnSaveAndLoad()
+	{
+		TestGame.Start();
+		MachineDescription ct16k20 = (MachineDescription)Singleton.Instance.machineItemRepository.Find("CT16k20");
+		Singleton.Instance.machineManager.BuyMachine(ct16k20, Singleton.Currency.RUB);
+		TestGame.Frames(2);
+		TestGame.Run("click OkCancelDialog/okButton");
+		MachineState placed = Singleton.Instance.workshopState.machinesInsideList.Single();
+		Vector2 pos = placed.curIsoPos;
+
+		TestGame.Data.Save();
+		GameDataManager loaded = new GameDataManager();
+		loaded.Load();
+
+		MachineState back = loaded.workshopList.Find(x => x.WorkshopId == "1").machinesInsideList.Single();
+		Assert.Equal(placed.SceneObjectId, back.SceneObjectId);
+		Assert.Equal(pos, back.curIsoPos);
+		Assert.Equal(placed.CalcBusyTiles(), back.CalcBusyTiles());
+		TestGame.AssertNoExceptions();
+	}
+}
