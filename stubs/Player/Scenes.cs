@@ -402,6 +402,9 @@ public static class Scenes
 		window.buttonInterIniterAdvertRub = window.advertRubButton_400.gameObject.AddComponent<ButtonInteractionIniter>();
 		window.advertGoldButton_1 = Button("AdvertGoldButton", t, window.ShowGoldRewardedAdvert);
 		window.buttonInterIniterAdvertGold = window.advertGoldButton_1.gameObject.AddComponent<ButtonInteractionIniter>();
+		// The advert buttons' outline is the look that follows their state.
+		window.advertRubButton_400.gameObject.AddComponent<Outline>();
+		window.advertGoldButton_1.gameObject.AddComponent<Outline>();
 		foreach (string productId in new[] { DonateManager.GOLD50, DonateManager.GOLD110, DonateManager.GOLD300, DonateManager.GOLD500, DonateManager.GOLD1000,
 			DonateManager.RUB20000, DonateManager.RUB45000, DonateManager.RUB120000, DonateManager.RUB200000, DonateManager.RUB400000 })
 		{

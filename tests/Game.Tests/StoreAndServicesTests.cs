@@ -1,0 +1,205 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The donate store, rewarded adverts, the purchase report, the FTP report and analytics (jobs 20, 21, 24).</summary>
+public class StoreAndServicesTests
+{
+	[Fact]
+	public void UnpaidStoreNeverConnectsAndTheDonateWindowSaysSo()
+	{
+		TestGame.Start();
+		MachineDescription ct16k20 = (MachineDescription)Singleton.Instance.machineItemRepository.Find("CT16k20");
+		TestGame.Data.playerState.MoneyRUB = 0;
+		Assert.False(Singleton.Instance.gameManager.ValidateBuy(ct16k20, Singleton.Currency.RUB));
+		TestGame.Run("click InfoActionDialog/LeftButton");
+		Assert.True(DonateWindowController.Instance.gameObject.activeSelf);
+
+		TestGame.Frames(460);
+
+		Assert.False(IAPButton.IAPButtonStoreManager.Instance.StoreIsConnected);
+		Assert.Contains("InfoActionDialog/messageText: Превышено время ожидания ответа от Магазин", TestGame.Screen());
+		TestGame.Run("click InfoActionDialog/LeftButton");
+		TestGame.Run("click Buy_gold.50");
+		Assert.Contains("messageText: " + DonateWindowController.CONNECTION_WARNING_MESSAGE, TestGame.Screen());
+		TestGame.Run("click InfoActionDialog/LeftButton");
+		Assert.Contains("messageText: Ошибка платежа!", TestGame.Screen());
+		Assert.False(DonateStoreResponsePreloader.Instance.IsActive());
+		Assert.Equal(0f, TestGame.Data.playerState.MoneyRUB);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void ConnectedStoreDeliversBoughtGold()
+	{
+		string dataDir = TestGame.Start();
+		TestGame.Data.playerState.MoneyGold = 100;
+		Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
+		IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
+		TestGame.Frames(2);
+		TestGame.Run("click Buy_gold.50");
+		Assert.True(DonateStoreResponsePreloader.Instance.IsActive());
+		DateTime before = DateTime.UtcNow;
+
+		string printed = Printed(() =>
+		{
+			IAPButton.IAPButtonStoreManager.Instance.DeliverForTest(DonateManager.GOLD50);
+			TestGame.Frames(2);
+		});
+
+		Assert.Equal(150f, TestGame.Data.playerState.MoneyGold);
+		Assert.False(DonateStoreResponsePreloader.Instance.IsActive());
+		Assert.Contains("messageText: Поздравляем! |  На ваш счет зачислено 50 ", TestGame.Screen());
+		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(dataDir, "BkpSave", "GameDataManager__0001.dat")) >= before);
+		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(dataDir, "DubleBkpSave", "GameDataManager__0001.dat")) >= before);
+		Assert.Contains("[Analytics] Donate: PlayerLvl=1, Platform=LinuxPlayer, ProductId=gold.50", printed);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void StoreThatDoesNotAnswerAPurchaseEndsTheWait()
+	{
+		TestGame.Start();
+		Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
+		IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
+		TestGame.Frames(2);
+		TestGame.Run("click Buy_PlayRUB.20000");
+		Assert.True(DonateStoreResponsePreloader.Instance.IsActive());
+
+		TestGame.Frames(910);
+
+		Assert.False(DonateStoreResponsePreloader.Instance.IsActive());
+		Assert.Contains("messageText: Превышено время ожидания ответа от Магазин", TestGame.Screen());
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void RewardedAdvertsCreditRublesAndGoldForTheLevel()
+	{
+		TestGame.Start();
+		TestGame.Data.playerState.MoneyRUB = 1000;
+		TestGame.Data.playerState.MoneyGold = 10;
+		TestGame.Run("click AddRubButton");
+
+		string printed = Printed(() => TestGame.Run("click AdvertRubButton"));
+
+		Assert.Equal(1250f, TestGame.Data.playerState.MoneyRUB);
+		string screen = TestGame.Screen();
+		Assert.Contains("messageText: Поздравляем!  | На ваш счет зачислено 250 игровых рублей", screen);
+		Assert.Contains("DonateWindow/rewardedAdvertDayCounterRub: 19", screen);
+		Assert.Contains("[Analytics] ShownRewardedAdvert: PlayerLvl=1, Currency=RUB", printed);
+		TestGame.Run("click InfoActionDialog/LeftButton");
+		TestGame.Run("click AdvertGoldButton");
+		Assert.Equal(11f, TestGame.Data.playerState.MoneyGold);
+		screen = TestGame.Screen();
+		Assert.Contains("messageText: Поздравляем!  | На ваш счет зачислена 1 Монета", screen);
+		Assert.Contains("DonateWindow/rewardedAdvertDayCounterGold: 4", screen);
+		Assert.Equal(1, TestGame.Data.rewardedAdvertDayCounterGold);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void AdvertButtonGoesOffAtTheDailyLimit()
+	{
+		TestGame.Start();
+		TestGame.Data.playerState.MoneyGold = 10;
+		TestGame.Data.rewardedAdvertDayCounterGold = 4;
+		TestGame.Run("click AddGoldButton");
+		TestGame.Run("click AdvertGoldButton");
+		TestGame.Run("click InfoActionDialog/LeftButton");
+
+		TestGame.Run("click AdvertGoldButton");
+
+		Assert.Equal(11f, TestGame.Data.playerState.MoneyGold);
+		string screen = TestGame.Screen();
+		Assert.Contains("Button DonateWindow/AdvertGoldButton (disabled)", screen);
+		Assert.Contains("DonateWindow/rewardedAdvertDayCounterGold: 0", screen);
+		Assert.Contains("Button DonateWindow/AdvertRubButton\n", screen);
+		Assert.False(DonateWindowController.Instance.advertGoldButton_1.GetComponent<Outline>().enabled);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void PurchaseReportStaysQueuedAndIsSentAgain()
+	{
+		TestGame.Start();
+		InfoPanelController panel = InfoPanelController.Instance();
+		IDictionary queue = (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+		panel.SendPurchInfo2Server("test-purchase", DonateManager.GOLD50, 100, 100, 100, 150);
+
+		FramesUntil(() => queue.Contains("test-purchase"));
+		FramesUntil(() => !queue.Contains("test-purchase"));
+		FramesUntil(() => queue.Contains("test-purchase"));
+
+		Assert.Equal(DonateManager.GOLD50, ((ArrayList)queue["test-purchase"])[1]);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void ErrorReportUploadsTheSaveToTheFtpServer()
+	{
+		string dataDir = TestGame.Start();
+		DateTime before = DateTime.Now.AddSeconds(-1);
+		TestGame.Run("click SettingsButton");
+
+		TestGame.Run("click SendReportButton");
+
+		Assert.Contains("messageText: Отчет об ошибке отправлен", TestGame.Screen());
+		byte[] save = File.ReadAllBytes(Path.Combine(dataDir, "GameDataManager__0001.dat"));
+		Stopwatch clock = Stopwatch.StartNew();
+		bool arrived = false;
+		while (!arrived && clock.Elapsed.TotalSeconds < 20)
+		{
+			System.Threading.Thread.Sleep(100);
+			arrived = new DirectoryInfo("/tmp/game-ftp").GetFiles("*_GameDataManager__0001.dat")
+				.Where(f => f.LastWriteTime >= before).Any(f => File.ReadAllBytes(f.FullName).SequenceEqual(save));
+		}
+		Assert.True(arrived);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void AnalyticsEventsArePrintedWithTheirValues()
+	{
+		string printed = Printed(() => TestGame.Start());
+
+		Assert.Contains("[Analytics] PlayerLvlUp: PlayerGold=999888900, PlayerRub=999888900, PlayerLvl=1, WorkshopCount=1, MachinesCount=0, RepairersCount=0, DoneOrdersCount=0", printed);
+		TestGame.AssertNoExceptions();
+	}
+
+	// What the game prints while the action runs.
+	private static string Printed(Action _action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			_action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
+	// Frames, one at a time, until the condition holds (the web request runs on the real clock).
+	private static void FramesUntil(Func<bool> _condition)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!_condition())
+		{
+			Assert.True(clock.Elapsed.TotalSeconds < 30, "timed out");
+			TestGame.Frames(1);
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+}
