@@ -76,7 +76,7 @@ public static class Commands
 		}
 	}
 
-	// The active Texts (with their text) and Buttons, in hierarchy order.
+	// The active Texts (with their text) and Buttons, in hierarchy order, then where the main camera looks.
 	public static List<string> Screen()
 	{
 		List<string> lines = new List<string>();
@@ -89,6 +89,9 @@ public static class Commands
 				if (button.isActiveAndEnabled)
 					lines.Add("Button " + PathOf(go) + (button.interactable ? "" : " (disabled)"));
 		}
+		Camera camera = Camera.main;
+		if (camera != null)
+			lines.Add(string.Format(CultureInfo.InvariantCulture, "Camera {0}: {1:0.00}, {2:0.00}", PathOf(camera.gameObject), camera.transform.position.x, camera.transform.position.y));
 		return lines;
 	}
 

@@ -317,7 +317,8 @@ public static class Scenes
 	private static GameObject InfoActionDialog()
 	{
 		InfoActionDialogController dialog;
-		GameObject root = Window("InfoActionDialog", false, out dialog);
+		// A message without buttons (a damaged save, a sent report) is closed with its close button.
+		GameObject root = Window("InfoActionDialog", true, out dialog);
 		dialog.leftButton = Button("LeftButton", root.transform, null, "");
 		dialog.leftButtonTxt = dialog.leftButton.transform.Find(WindowTileIniter.TEXT_UINAME).GetComponent<Text>();
 		dialog.rightButton = Button("RightButton", root.transform, null, "");
