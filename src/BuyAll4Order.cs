@@ -454,7 +454,7 @@ public class BuyAll4Order
             ValidateBuyItem(materialDescription, delegate ()
             {
                 Singleton.Currency curCurrency = rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;
-                Singleton.Instance.materialManager.BuyMaterial(materialDescription, curCurrency);
+                Singleton.Instance.materialManager.BuyMaterial(materialDescription, curCurrency, false, 1);
             });
         }
         // EmploEE

@@ -278,6 +278,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 		if (OrderDescription.profitGold > 0) {
 			SplitProfitToMachines(OrderDescription.profitGold, Singleton.Currency.Gold);
 		}	
+		OrderDoneState.ShowOrderDoneMessage(OrderDescription.ItemId, defect, profitFromDefect, OrderDescription.profitGold);
 		// This runs after the split so that the machines still hold the order when they receive
 		// profit and experience.
 		RemoveFromActive();
