@@ -11,7 +11,7 @@ public class MachineTests
 	[Fact]
 	public void BuyingCt16k20InTheShopPlacesItChargesAndAddsExperience()
 	{
-		Start();
+		TestGame.Start();
 		TestGame.Run("click ShopButton");
 		TestGame.Run("click buyRUBButton");
 		Assert.Contains("OkCancelDialog/dialogText: Установка станка", TestGame.Screen());
@@ -38,7 +38,7 @@ public class MachineTests
 	[Fact]
 	public void OkStaysDisabledOnATakenPlaceAndCancelChargesNothing()
 	{
-		Start();
+		TestGame.Start();
 		MachineState first = BuyAndPlace();
 		float money = TestGame.Data.playerState.MoneyRUB;
 
@@ -62,7 +62,7 @@ public class MachineTests
 	[Fact]
 	public void MachineWindowMovesClearsABoxStoresBringsBackAndSells()
 	{
-		Start();
+		TestGame.Start();
 		MachineState machine = BuyAndPlace();
 		Vector2 before = machine.curIsoPos;
 
@@ -111,7 +111,7 @@ public class MachineTests
 	[Fact]
 	public void StoreWindowTakesAFullStoreBuysSlotsAndSellsMachinesAndMaterials()
 	{
-		Start();
+		TestGame.Start();
 		MachineState stored = BuyAndPlace();
 		ToStore(stored);
 		MachineState second = BuyAndPlace();
@@ -160,13 +160,6 @@ public class MachineTests
 		Assert.Equal(money - 1000f, TestGame.Data.playerState.MoneyRUB);
 		Assert.Contains("TileStoreMaterial(Clone)/productDescriptionText: Пусто", TestGame.Screen());
 		TestGame.AssertNoExceptions();
-	}
-
-	// A new game; the machine window's "one at a time" flag is a static that a fresh process starts without.
-	private static void Start()
-	{
-		TestGame.Start();
-		typeof(WindowMachineStateController).GetField("isActive", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	// The shop's first machine tile (CT16k20), placed where it appears.

@@ -50,6 +50,7 @@ public static class TestGame
 			if (field != null && !type.IsGenericTypeDefinition)
 				field.SetValue(null, null);
 		}
+		typeof(WindowMachineStateController).GetField("isActive", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		Singleton.IsFirstRunGame = true;
 		GameManager.canSave = true;
 	}
