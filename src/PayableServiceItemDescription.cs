@@ -52,14 +52,15 @@ public class PayableServiceItemDescription : ItemDescription
     }
 
     /// <summary>
-    /// Cached once it is found. A null result is searched for again on each access.
+    /// Cached once it is found in the current game's list. A null result, or a state left from an
+    /// earlier game, is searched for again on access.
     /// </summary>
     protected static ResearchState mainEngineerPremiumResearchState = null;
     public static ResearchState MainEngineerPremiumResearchState
     {
         get
         {
-            if (mainEngineerPremiumResearchState == null)
+            if (mainEngineerPremiumResearchState == null || !Singleton.Instance.gameDataManager.researchList.Contains(mainEngineerPremiumResearchState))
             {
                 mainEngineerPremiumResearchState = Singleton.Instance.
                     gameDataManager.researchList.Find(delegate (ResearchState x)
