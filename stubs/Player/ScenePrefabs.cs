@@ -116,6 +116,15 @@ public class ScenePrefabs
 		WindowTileIniterWorkshopGoTo workshopTile = tileWorkshopGoTo.GetComponent<WindowTileIniterWorkshopGoTo>();
 		workshopTile.goToButton = Scenes.Button("GoToButton", tileWorkshopGoTo.transform, workshopTile.GoToWorkshop);
 		workshopTile.accelerateButton = Scenes.Button("AccelerateButton", tileWorkshopGoTo.transform, workshopTile.AccelerateConstructing);
+		// A built workshop's counts and a building one's progress sit on the two panels the tile swaps.
+		workshopTile.doneWorkshopPanel = SceneFill.Image(Scenes.Ui("doneWorkshopPanel", tileWorkshopGoTo.transform), "doneWorkshopPanel");
+		workshopTile.constructingWorkshopPanel = SceneFill.Image(Scenes.Ui("constructingWorkshopPanel", tileWorkshopGoTo.transform), "constructingWorkshopPanel");
+		workshopTile.workersText = Scenes.Label("workersText", workshopTile.doneWorkshopPanel.transform);
+		workshopTile.engineersText = Scenes.Label("engineersText", workshopTile.doneWorkshopPanel.transform);
+		workshopTile.machinesText = Scenes.Label("machinesText", workshopTile.doneWorkshopPanel.transform);
+		workshopTile.ordersText = Scenes.Label("ordersText", workshopTile.doneWorkshopPanel.transform);
+		workshopTile.progressText = Scenes.Label("progressText", workshopTile.constructingWorkshopPanel.transform);
+		workshopTile.progressbarFull = SceneFill.Image(Scenes.Ui("progressbarFull", workshopTile.constructingWorkshopPanel.transform), "progressbarFull");
 
 		tileMachineList = Tile<WindowTileIniterMachineList>("TileMachineList");
 		WindowTileIniterMachineList machineTile = tileMachineList.GetComponent<WindowTileIniterMachineList>();
