@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 /// <summary>Research, the paid (gold) services and the workshops (jobs 14, 15 and 16).</summary>
