@@ -85,11 +85,11 @@ public class PlayerState
 	{
 		int expValue = experience + _expValue;
 		int expMaxValue = GetExp4LvlUp();
-		// At most one level is gained per call. Experience above the threshold carries over and
-		// may exceed the next level's requirement.
-		if (expValue >= expMaxValue) {
+		// Experience above the threshold carries over to the next levels.
+		while (expValue >= expMaxValue) {
 			lvl++;
 			expValue -= expMaxValue;
+			expMaxValue = GetExp4LvlUp();
 			AnalyticsController.Instance.LvlUpCustomEvent();
 			PlayersTargetHintManager.ShowHint(PlayersTargetHintManager.HintType.ResearchesIsAivailable);
 			PlayersTargetState.ProcessAll();	//показываем подсказки

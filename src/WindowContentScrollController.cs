@@ -48,7 +48,7 @@ public abstract class WindowContentScrollController : WindowContentController
 		tabContent.scrollItemList.SortList();
 		foreach (IUIWindowTile item in tabContent.scrollItemList)
 		{
-			if (item.Visible())
+			if (TileVisible(item))
 			{
 				AddTile(item.GetTilePrefab(tabContent.itemPrefabType), item.GetItemDescription(), item.GetSceneObjectState());
 			}
@@ -85,6 +85,11 @@ public abstract class WindowContentScrollController : WindowContentController
 		InitTile(tile);
 		tileGO.SetActive(true);
 		tileList.Add(tile);
+	}
+
+	protected virtual bool TileVisible(IUIWindowTile _item)
+	{
+		return _item.Visible();
 	}
 
 	protected virtual void InitTile(WindowTileIniter _tile)

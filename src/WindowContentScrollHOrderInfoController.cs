@@ -6,6 +6,14 @@ public class WindowContentScrollHOrderInfoController : WindowContentScrollContro
 {
 	public OrderDescription orderDescription;
 
+	/// <summary>
+	/// Every element the order needs gets a tile, also a spec-offer machine that the shop hides.
+	/// </summary>
+	protected override bool TileVisible(IUIWindowTile _item)
+	{
+		return true;
+	}
+
 	protected override void InitTile(WindowTileIniter _tile)
 	{
 		((WindowTileIniterOrderInfoItem)_tile).orderDescription = orderDescription;
