@@ -46,7 +46,10 @@ public class StoreAndServicesTests
 		TestGame.Frames(2);
 		TestGame.Run("click Buy_gold.50");
 		Assert.True(DonateStoreResponsePreloader.Instance.IsActive());
-		DateTime before = DateTime.UtcNow;
+		string bkp = Path.Combine(dataDir, "BkpSave", "GameDataManager__0001.dat");
+		string dubleBkp = Path.Combine(dataDir, "DubleBkpSave", "GameDataManager__0001.dat");
+		File.Delete(bkp);
+		File.Delete(dubleBkp);
 
 		string printed = Printed(() =>
 		{
@@ -57,8 +60,8 @@ public class StoreAndServicesTests
 		Assert.Equal(150f, TestGame.Data.playerState.MoneyGold);
 		Assert.False(DonateStoreResponsePreloader.Instance.IsActive());
 		Assert.Contains("messageText: Поздравляем! |  На ваш счет зачислено 50 ", TestGame.Screen());
-		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(dataDir, "BkpSave", "GameDataManager__0001.dat")) >= before);
-		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(dataDir, "DubleBkpSave", "GameDataManager__0001.dat")) >= before);
+		Assert.True(File.Exists(bkp));
+		Assert.True(File.Exists(dubleBkp));
 		Assert.Contains("[Analytics] Donate: PlayerLvl=1, Platform=LinuxPlayer, ProductId=gold.50", printed);
 		TestGame.AssertNoExceptions();
 	}
