@@ -330,8 +330,9 @@ public static class Scenes
 		SliderController stepper = sliderGO.AddComponent<SliderController>();
 		stepper.slider = dialog.slider;
 		stepper.sliderText = dialog.sliderText = Label("SliderText", sliderGO.transform);
-		stepper.minusButton = Button("MinusButton", sliderGO.transform, () => { stepper.SliderButtonDown(-1); stepper.ValueChanged(); });
-		stepper.plusButton = Button("PlusButton", sliderGO.transform, () => { stepper.SliderButtonDown(1); stepper.ValueChanged(); });
+		Engine.AddPersistentListener(dialog.slider.onValueChanged, _value => stepper.ValueChanged());
+		stepper.minusButton = Button("MinusButton", sliderGO.transform, () => stepper.SliderButtonDown(-1));
+		stepper.plusButton = Button("PlusButton", sliderGO.transform, () => stepper.SliderButtonDown(1));
 		return root;
 	}
 

@@ -108,15 +108,34 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
 		private float m_MinValue;
 		private float m_MaxValue = 1;
 		private float m_Value;
+
+		// Called whenever the value changes (wired in the inspector).
+		public SliderEvent onValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
 
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); } }
+		public float value
+		{
+			get { return m_Value; }
+			set
+			{
+				float clamped = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+				if (clamped == m_Value)
+					return;
+				m_Value = clamped;
+				onValueChanged.Invoke(m_Value);
+			}
+		}
 	}
 
 	public class Scrollbar : Selectable
