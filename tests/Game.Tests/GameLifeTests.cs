@@ -101,7 +101,7 @@ public class GameLifeTests
 	public void NewGameFromTheSettingsPanelStartsAfreshOnlyAfterTheConfirm()
 	{
 		TestGame.Start();
-		PlaceMachine();
+		TestGame.PlaceMachine();
 		Assert.Contains("machineCounterText: 1", TestGame.Screen());
 
 		TestGame.Run("click SettingsButton");
@@ -158,8 +158,8 @@ public class GameLifeTests
 	{
 		TestGame.Start();
 
-		string paused = Printed(() => TestGame.Run("pause"));
-		string resumed = Printed(() => TestGame.Run("resume"));
+		string paused = TestGame.Printed(() => TestGame.Run("pause"));
+		string resumed = TestGame.Printed(() => TestGame.Run("resume"));
 
 		Assert.Single(paused.Split('\n'), x => x.Contains("SetRepeatingNotification(1, 10800000, \"Промышленник\", \"Нужно проверить производство."));
 		int scheduled = paused.Split('\n').Count(x => x.StartsWith("[Android]") && x.Contains("Notification("));
@@ -173,11 +173,11 @@ public class GameLifeTests
 	public void FeedbackFromLevelSixGoodRatingOpensTheStorePage()
 	{
 		TestGame.Start();
-		ReachLevel(FeedbackController.FEEDBACK_LVL - 1);
+		TestGame.ReachLevel(FeedbackController.FEEDBACK_LVL - 1);
 		TestGame.Run("pause");
 		TestGame.Run("resume");
 		Assert.Null(TestGame.Find<FeedbackController>());
-		ReachLevel(FeedbackController.FEEDBACK_LVL);
+		TestGame.ReachLevel(FeedbackController.FEEDBACK_LVL);
 
 		TestGame.Run("pause");
 		TestGame.Run("resume");
@@ -185,7 +185,7 @@ public class GameLifeTests
 		TestGame.Run("click StarButton5");
 		Assert.Contains("YesButton", TestGame.Screen());
 		Assert.Contains("questionText: Мы будем очень признательны, если вы поставите такую же оценку", TestGame.Screen());
-		string printed = Printed(() => TestGame.Run("click YesButton"));
+		string printed = TestGame.Printed(() => TestGame.Run("click YesButton"));
 
 		Assert.Contains("OpenURL: " + FeedbackController.FEEDBACK_URL, printed);
 		Assert.Null(TestGame.Find<FeedbackController>());
@@ -199,7 +199,7 @@ public class GameLifeTests
 	public void FeedbackLaterAsksAgainADayLaterAndNoEndsIt()
 	{
 		TestGame.Start();
-		ReachLevel(FeedbackController.FEEDBACK_LVL);
+		TestGame.ReachLevel(FeedbackController.FEEDBACK_LVL);
 		TestGame.Run("pause");
 		TestGame.Run("resume");
 
@@ -226,7 +226,7 @@ public class GameLifeTests
 	public void DragPansTheCameraWithinItsBordersButNotWhileAMachineIsMoved()
 	{
 		TestGame.Start();
-		CloseMessages();
+		TestGame.CloseMessages();
 		Transform cam = Camera.main.transform;
 		Vector3 start = cam.position;
 
@@ -254,7 +254,7 @@ public class GameLifeTests
 	public void HiredWorkerWalksFromTheDoorToHisMachineAroundPlacedMachines()
 	{
 		TestGame.Start();
-		PlaceMachine();
+		TestGame.PlaceMachine();
 		HireWorker();
 		ManState man = Singleton.Instance.workshopState.workersInsideList.Single();
 		ManController walker = man.GetController<ManController>();
@@ -278,7 +278,7 @@ public class GameLifeTests
 	public void HudShowsLevelExperienceBalancesStaffMachinesAndSalaryPerDay()
 	{
 		string dataDir = TestGame.Start();
-		PlaceMachine();
+		TestGame.PlaceMachine();
 		HireWorker();
 		TestGame.Run("pause");
 
@@ -307,15 +307,6 @@ public class GameLifeTests
 		TestGame.AssertNoExceptions();
 	}
 
-	// Buys the first machine of the shop with roubles and sets it where the game puts it.
-	static void PlaceMachine()
-	{
-		TestGame.Run("click ShopButton");
-		TestGame.Frames(1);
-		TestGame.Run("click buyRUBButton");
-		TestGame.Run("click OkCancelDialog/okButton");
-	}
-
 	// Hires the first worker of the staff shop, confirmed.
 	static void HireWorker()
 	{
@@ -326,34 +317,4 @@ public class GameLifeTests
 		TestGame.Run("click WindowDefault(Clone)/CloseButton");
 	}
 
-	// Experience for each level up to that level, as the game adds it.
-	static void ReachLevel(int _lvl)
-	{
-		while (TestGame.Data.playerState.Lvl < _lvl)
-			TestGame.Data.playerState.AddExp(TestGame.Data.playerState.GetExp4LvlUp() - TestGame.Data.playerState.Experience);
-	}
-
-	// Closes the tutorial's messages one after another, as a player does.
-	static void CloseMessages()
-	{
-		for (int i = 0; i < 10 && TestGame.Find<MainEngineerMessageWindowController>() != null; i++)
-			TestGame.Run("click MainEngineerMessageWindow/CloseButton");
-	}
-
-	// What the game prints (plugin calls, opened pages) while the action runs.
-	static string Printed(Action _action)
-	{
-		TextWriter before = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			_action();
-		}
-		finally
-		{
-			Console.SetOut(before);
-		}
-		return output.ToString();
-	}
 }

@@ -39,7 +39,7 @@ public class MachineTests
 	public void OkStaysDisabledOnATakenPlaceAndCancelChargesNothing()
 	{
 		TestGame.Start();
-		MachineState first = BuyAndPlace();
+		MachineState first = TestGame.PlaceMachine();
 		float money = TestGame.Data.playerState.MoneyRUB;
 
 		// The second one appears at the screen centre, on the first.
@@ -63,7 +63,7 @@ public class MachineTests
 	public void MachineWindowMovesClearsABoxStoresBringsBackAndSells()
 	{
 		TestGame.Start();
-		MachineState machine = BuyAndPlace();
+		MachineState machine = TestGame.PlaceMachine();
 		Vector2 before = machine.curIsoPos;
 
 		TestGame.Run("tap " + machine.SceneObjectId);
@@ -112,9 +112,9 @@ public class MachineTests
 	public void StoreWindowTakesAFullStoreBuysSlotsAndSellsMachinesAndMaterials()
 	{
 		TestGame.Start();
-		MachineState stored = BuyAndPlace();
+		MachineState stored = TestGame.PlaceMachine();
 		ToStore(stored);
-		MachineState second = BuyAndPlace();
+		MachineState second = TestGame.PlaceMachine();
 		ToStore(second);
 		Assert.Contains("InfoActionDialog/messageText: Недостаточно места на складе оборудования", TestGame.Screen());
 		TestGame.Run("click LeftButton");
@@ -160,15 +160,6 @@ public class MachineTests
 		Assert.Equal(money - 1000f, TestGame.Data.playerState.MoneyRUB);
 		Assert.Contains("TileStoreMaterial(Clone)/productDescriptionText: Пусто", TestGame.Screen());
 		TestGame.AssertNoExceptions();
-	}
-
-	// The shop's first machine tile (CT16k20), placed where it appears.
-	private static MachineState BuyAndPlace()
-	{
-		TestGame.Run("click ShopButton");
-		TestGame.Run("click buyRUBButton");
-		TestGame.Run("click OkCancelDialog/okButton");
-		return Singleton.Instance.workshopState.machinesInsideList.Last();
 	}
 
 	private static void ToStore(MachineState _machine)

@@ -51,7 +51,7 @@ public class OrderTests
 		Assert.Contains("InfoActionDialog/Slider/SliderText: 2/8", TestGame.Screen());
 		TestGame.Run("click InfoActionDialog/LeftButton");
 		// The tutorial's step is done with this purchase: its message closes the windows.
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("click OrdersButton");
 		TestGame.Run("click getOrderButton");
 		string screen = TestGame.Screen();
@@ -95,7 +95,7 @@ public class OrderTests
 		MachineState machine = PlaceMachineWithStaff();
 		// Order 3: ten axles of 250 kg overflow the 2000 kg product box.
 		OrderActiveState order = TakeOrder(machine, 3, 4);
-		CloseMessages();
+		TestGame.CloseMessages();
 
 		Elapse(order, 30);
 		Assert.Equal(MachineState.Status.ProductBoxFull, machine.CurStatus);
@@ -103,7 +103,7 @@ public class OrderTests
 		float stoppedAt = order.ProcessedTime;
 		Elapse(order, 30);
 		Assert.Equal(stoppedAt, order.ProcessedTime);
-		CloseMessages();
+		TestGame.CloseMessages();
 
 		TestGame.Run("tap " + machine.SceneObjectId);
 		Assert.False(machine.BoxIsFull(MachineController.BoxType.Product));
@@ -120,7 +120,7 @@ public class OrderTests
 		float money = TestGame.Data.playerState.MoneyRUB;
 		Assert.True(profit > 0 && profit <= 4000);
 		Assert.Equal(1f, machine.ProfitGold);
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("tap " + machine.SceneObjectId);
 		Assert.Equal(money + profit, TestGame.Data.playerState.MoneyRUB);
 		Assert.Equal(0f, machine.ProfitRub);
@@ -135,7 +135,7 @@ public class OrderTests
 		TestGame.Start();
 		MachineState machine = PlaceMachineWithStaff();
 		Elapse(TakeOrder(machine, 1, 2), 30);
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("tap " + machine.SceneObjectId);
 		float money = TestGame.Data.playerState.MoneyRUB;
 
@@ -183,9 +183,7 @@ public class OrderTests
 	// A CT16k20 bought in the shop and placed with OK, a worker and an engineer hired, as a player does it.
 	private static MachineState PlaceMachineWithStaff()
 	{
-		TestGame.Run("click ShopButton");
-		TestGame.Run("click buyRUBButton");
-		TestGame.Run("click OkCancelDialog/okButton");
+		TestGame.PlaceMachine();
 		TestGame.Run("click StaffShopButton");
 		TestGame.Run("click recruitButton");
 		TestGame.Run("click InfoActionDialog/LeftButton");
@@ -233,10 +231,4 @@ public class OrderTests
 		TestGame.Frames(1);
 	}
 
-	// The main engineer's messages closed one after the other (the tutorial queues several).
-	private static void CloseMessages()
-	{
-		for (int i = 0; i < 10 && MainEngineerMessageWindowController.Instance.gameObject.activeSelf; i++)
-			TestGame.Run("click MainEngineerMessageWindow/CloseBottomButton");
-	}
 }

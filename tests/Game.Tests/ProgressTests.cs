@@ -44,7 +44,7 @@ public class ProgressTests
 		Assert.Contains("один инженер может обслуживать до 3-х станков", MessageText());
 		Assert.Contains("закупить два ящика стальных прутков", CloseMessagesUntil("прутков"));
 		Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.EduEngineerInfo));
-		CloseMessages();
+		TestGame.CloseMessages();
 		Assert.True(HasArrow(ui.shopButton));
 		TestGame.Run("click ShopButton");
 		TabButtonIniter materialsTab = Live<TabButtonIniter>(x => x.IsMaterialShopTab());
@@ -65,7 +65,7 @@ public class ProgressTests
 		Assert.True(Blinks(Live<WindowTileIniterOrderListAll>(x => ((OrderDescription)x.itemDescription).IsFirstOrder()).getOrderButton.gameObject));
 		TestGame.Run("click getOrderButton");
 		TestGame.Run("click OrderInfoWindow/AcceptButton");
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("tap " + Singleton.Instance.workshopState.machinesInsideList.Single().SceneObjectId);
 
 		Assert.Single(TestGame.Data.orderActiveList);
@@ -80,7 +80,7 @@ public class ProgressTests
 			TestGame.Wait(0.2);
 		Assert.Equal(3, TestGame.Data.doneOrderCounter);
 		Assert.Contains("выплатив премию инженерам", CloseMessagesUntil("премию"));
-		CloseMessages();
+		TestGame.CloseMessages();
 		Assert.True(HasArrow(ui.researchButton));
 		TestGame.Run("click ResearchButton");
 		TestGame.Run("click TabButton(Clone) 5");
@@ -111,7 +111,7 @@ public class ProgressTests
 		Assert.NotEqual(orders, Singleton.Instance.uiManager.orderAlarmText.text);
 		Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.GetLvl_4));
 
-		LevelUpTo(5);
+		TestGame.ReachLevel(5);
 		Assert.Contains("InfoPanel/playerStatusText: Кустарное производство", TestGame.Screen());
 		Assert.Contains("Вы достигли 5 уровня и теперь вам доступен ряд исследований", CloseMessagesUntil("доступен ряд исследований"));
 		TestGame.AssertNoExceptions();
@@ -125,7 +125,7 @@ public class ProgressTests
 		float rub = player.MoneyRUB;
 		float gold = player.MoneyGold;
 
-		LevelUpTo(2);
+		TestGame.ReachLevel(2);
 		Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.GetLvl_2));
 		Assert.Equal(rub + 2000f, player.MoneyRUB);
 		// The message waits behind the tutorial's; closing one shows the next.
@@ -133,13 +133,13 @@ public class ProgressTests
 		string shown = CloseMessagesUntil("Вы достигли 2 уровня");
 		Assert.Contains("windowHeaderText: Цель достигнута", shown);
 		Assert.Contains("Вознаграждение: +2000 ₽", shown);
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("click TargetsButton");
 		WindowTileIniterPlayersTarget tile = Live<WindowTileIniterPlayersTarget>(x => x.descriptionText.text.StartsWith("Достигни 2 уровня"));
 		Assert.Equal(tile.spriteDoneIcon, tile.statusImage.sprite);
 		Assert.Equal("+2000 ₽", tile.profitText.text);
 
-		LevelUpTo(10);
+		TestGame.ReachLevel(10);
 		Assert.True(PlayersTargetState.TargetIsDone(PlayersTargetState.TargetType.GetLvl_10));
 		Assert.Equal(gold + 5f, player.MoneyGold);
 		Assert.Contains("Вознаграждение: +5 Монет", CloseMessagesUntil("Вы достигли 10 уровня"));
@@ -150,8 +150,8 @@ public class ProgressTests
 	public void StatusWindowListsTheRanksGreysTheLockedOnesAndScrollsToTheCurrent()
 	{
 		TestGame.Start();
-		LevelUpTo(8);
-		CloseMessages();
+		TestGame.ReachLevel(8);
+		TestGame.CloseMessages();
 
 		TestGame.Run("click InfoPanel/PlayerStatusButton");
 
@@ -230,8 +230,8 @@ public class ProgressTests
 		Assert.True(offer.IsCurrentMachine(lm50));
 		Assert.True(offer.IsNextMachine(Machine("LCV500")));
 		Assert.InRange(offer.TimeLeftInt(), SpecOfferState.TOTAL_TIME - 60, SpecOfferState.TOTAL_TIME);
-		LevelUpTo(2);
-		CloseMessages();
+		TestGame.ReachLevel(2);
+		TestGame.CloseMessages();
 		TestGame.Run("click OrdersButton");
 		Assert.Contains("Кронштейны лазерной резки для вентиляции", TestGame.Screen());
 
@@ -262,12 +262,12 @@ public class ProgressTests
 	// The offer's order in the order list, then its machine's message.
 	private static void OpenOfferOrderMachine()
 	{
-		CloseMessages();
+		TestGame.CloseMessages();
 		UIManager.CloseAllWindows();
 		TestGame.Run("click OrdersButton");
 		Live<WindowTileIniterOrderListAll>(x => x.itemDescription.ItemId == OrderItemRepository.Id2OrderId("11")).getOrderButton.onClick.Invoke();
 		TestGame.Frames(2);
-		CloseMessages();
+		TestGame.CloseMessages();
 		TestGame.Run("click machineScrollPlace/scrollContent/TileOrderInfoItem(Clone)/InfoButton");
 	}
 
@@ -276,14 +276,6 @@ public class ProgressTests
 		OpenOfferOrderMachine();
 		TestGame.Run("click MachineInfoPanel/buyGoldButton");
 		TestGame.Run("click OkCancelDialog/okButton");
-	}
-
-	// Gains the experience of each level in turn, as the game's rewards do, up to the level.
-	private static void LevelUpTo(int _lvl)
-	{
-		PlayerState player = TestGame.Data.playerState;
-		while (player.Lvl < _lvl)
-			player.AddExp(player.GetExp4LvlUp() - player.Experience);
 	}
 
 	private static bool IsGrey(WindowTileIniterPlayerStatus _tile)
@@ -319,11 +311,6 @@ public class ProgressTests
 			TestGame.Run("click MainEngineerMessageWindow/CloseBottomButton");
 		}
 		return MessageText();
-	}
-
-	private static void CloseMessages()
-	{
-		CloseMessagesUntil("\u0000");
 	}
 
 	private static bool HasArrow(GameObject _go)

@@ -18,13 +18,6 @@ public class ResearchServiceWorkshopTests
 		Player.MoneyGold = 1000f;
 	}
 
-	// The levels a player earns, one at a time, ending with no experience over.
-	static void ReachLevel(int _lvl)
-	{
-		while (Player.Lvl < _lvl)
-			Player.AddExp(Player.GetExp4LvlUp() - Player.Experience);
-	}
-
 	static MachineState PlaceMachine(string _itemId)
 	{
 		Singleton.Instance.machineManager.BuyMachine((MachineDescription)Singleton.Instance.machineItemRepository.Find(_itemId), Singleton.Currency.RUB);
@@ -51,7 +44,7 @@ public class ResearchServiceWorkshopTests
 	public void ResearchRunsToItsEndAndAPremiumEndsAfterItsTime()
 	{
 		TestGame.Start();
-		ReachLevel(5);
+		TestGame.ReachLevel(5);
 		TestGame.Run("click ResearchButton");
 		SetMoney();
 
@@ -95,7 +88,7 @@ public class ResearchServiceWorkshopTests
 		Singleton.Instance.hrManager.RecruitMan((ManDescription)Singleton.Instance.workerItemRepository.itemList[0]);
 		ManState worker = Singleton.Instance.hrManager.GetEmpsList().Single();
 		worker.AddSalaryDebt(1);
-		ReachLevel(BotButtonsController.START_LVL);
+		TestGame.ReachLevel(BotButtonsController.START_LVL);
 		TestGame.Frames(2);
 		Assert.Contains("BoxCounterText: 1", TestGame.Screen());
 		Assert.Contains("MachineCounterText: 1", TestGame.Screen());

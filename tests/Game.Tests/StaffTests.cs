@@ -10,15 +10,6 @@ public class StaffTests
 	// Frames of 40 simulated seconds: enough for a man to walk between the door and a machine (1.5 tiles a second).
 	const int WalkFrames = 40 * 30;
 
-	// A CT16k20 bought in the shop and placed where it spawns.
-	static MachineState PlaceMachine()
-	{
-		TestGame.Run("click ShopButton");
-		TestGame.Run("click buyRUBButton");
-		TestGame.Run("click OkCancelDialog/okButton");
-		return Singleton.Instance.workshopState.machinesInsideList.Single();
-	}
-
 	// The first tile's hire button of the open hire window's tab, confirmed with "Да".
 	static void Hire(int _tab)
 	{
@@ -66,7 +57,7 @@ public class StaffTests
 	public void HiredWorkerAndEngineerWalkFromTheDoorToTheMachine()
 	{
 		TestGame.Start();
-		MachineState machine = PlaceMachine();
+		MachineState machine = TestGame.PlaceMachine();
 		float money = TestGame.Data.playerState.MoneyRUB;
 
 		TestGame.Run("click StaffShopButton");
@@ -112,7 +103,7 @@ public class StaffTests
 	public void StaffListPaysLevelsUpAndDismisses()
 	{
 		TestGame.Start();
-		MachineState machine = PlaceMachine();
+		MachineState machine = TestGame.PlaceMachine();
 		ManState worker = HireFromShop(ManState.ManType.Worker, 1);
 		TestGame.Frames(WalkFrames);
 		LastPaid(1);
@@ -157,7 +148,7 @@ public class StaffTests
 	public void DailySalaryRunsUpADebtAndTheFourthUnpaidDayMakesTheManLeave()
 	{
 		TestGame.Start();
-		MachineState machine = PlaceMachine();
+		MachineState machine = TestGame.PlaceMachine();
 		ManState worker = HireFromShop(ManState.ManType.Worker, 1);
 		TestGame.Frames(2);
 		Assert.Equal(0f, worker.SalaryDebt);
@@ -182,7 +173,7 @@ public class StaffTests
 	public void RepairSendsAFreeRepairerOrOffersToHireOneAndFreesHimWhenDone()
 	{
 		TestGame.Start();
-		MachineState machine = PlaceMachine();
+		MachineState machine = TestGame.PlaceMachine();
 		// What an order's breakdown event does.
 		machine.SetBrokeValue(true);
 		// A repairer who is owed a day's pay is not free.
@@ -225,7 +216,7 @@ public class StaffTests
 	public void AWorkingManCannotBeDismissed()
 	{
 		TestGame.Start();
-		MachineState machine = PlaceMachine();
+		MachineState machine = TestGame.PlaceMachine();
 		machine.SetBrokeValue(true);
 		ManState repairer = HireFromShop(ManState.ManType.Repairer, 3);
 		Repair(machine);

@@ -51,7 +51,7 @@ public class StoreAndServicesTests
 		File.Delete(bkp);
 		File.Delete(dubleBkp);
 
-		string printed = Printed(() =>
+		string printed = TestGame.Printed(() =>
 		{
 			IAPButton.IAPButtonStoreManager.Instance.DeliverForTest(DonateManager.GOLD50);
 			TestGame.Frames(2);
@@ -91,7 +91,7 @@ public class StoreAndServicesTests
 		TestGame.Data.playerState.MoneyGold = 10;
 		TestGame.Run("click AddRubButton");
 
-		string printed = Printed(() => TestGame.Run("click AdvertRubButton"));
+		string printed = TestGame.Printed(() => TestGame.Run("click AdvertRubButton"));
 
 		Assert.Equal(1250f, TestGame.Data.playerState.MoneyRUB);
 		string screen = TestGame.Screen();
@@ -171,27 +171,10 @@ public class StoreAndServicesTests
 	[Fact]
 	public void AnalyticsEventsArePrintedWithTheirValues()
 	{
-		string printed = Printed(() => TestGame.Start());
+		string printed = TestGame.Printed(() => TestGame.Start());
 
 		Assert.Contains("[Analytics] PlayerLvlUp: PlayerGold=999888900, PlayerRub=999888900, PlayerLvl=1, WorkshopCount=1, MachinesCount=0, RepairersCount=0, DoneOrdersCount=0", printed);
 		TestGame.AssertNoExceptions();
-	}
-
-	// What the game prints while the action runs.
-	private static string Printed(Action _action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		try
-		{
-			_action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return printed.ToString();
 	}
 
 	// Frames, one at a time, until the condition holds (the web request runs on the real clock).

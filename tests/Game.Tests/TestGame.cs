@@ -89,6 +89,47 @@ public static class TestGame
 		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
 	}
 
+	/// <summary>The shop's first machine (CT16k20) bought with roubles and placed with OK where it appears.</summary>
+	public static MachineState PlaceMachine()
+	{
+		Run("click ShopButton");
+		Run("click buyRUBButton");
+		Run("click OkCancelDialog/okButton");
+		return Singleton.Instance.workshopState.machinesInsideList.Last();
+	}
+
+	/// <summary>The experience of each level in turn, as the game's rewards add it, up to the level.</summary>
+	public static void ReachLevel(int _lvl)
+	{
+		PlayerState player = Data.playerState;
+		while (player.Lvl < _lvl)
+			player.AddExp(player.GetExp4LvlUp() - player.Experience);
+	}
+
+	/// <summary>The main engineer's messages closed one after the other (the tutorial queues several).</summary>
+	public static void CloseMessages()
+	{
+		for (int i = 0; i < 10 && MainEngineerMessageWindowController.Instance.gameObject.activeSelf; i++)
+			Run("click MainEngineerMessageWindow/CloseBottomButton");
+	}
+
+	/// <summary>What the game prints (plugin calls, opened pages, analytics) while the action runs.</summary>
+	public static string Printed(Action _action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			_action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
 	/// <summary>No exception was thrown by the game since the scene started.</summary>
 	public static void AssertNoExceptions()
 	{
