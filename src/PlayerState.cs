@@ -5,8 +5,8 @@ using UnityEngine;
 public class PlayerState
 {
 	protected int experience = 0;
-	protected float moneyRUB = 999888888;		// запасы рублей у игрока
-	protected float moneyGold = 999888888;		// запасы золота у игрока
+	protected float moneyRUB = 1999888;		// запасы рублей у игрока
+	protected float moneyGold = 1999888;		// запасы золота у игрока
 	protected int lvl = 1;
 
 	#region ##### Get-Set

@@ -28,7 +28,7 @@ public class GameLifeTests
 		Assert.Contains("InfoActionDialog/messageText: " + Damaged, TestGame.Screen());
 		TestGame.Run("click InfoActionDialog/CloseButton");
 		Assert.DoesNotContain(Damaged, TestGame.Screen());
-		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyRUB);
+		Assert.Equal(1999888f, TestGame.Data.playerState.MoneyRUB);
 		Assert.Contains("workshopNameText: Цех № 1", TestGame.Screen());
 		TestGame.AssertNoExceptions();
 	}
@@ -68,7 +68,7 @@ public class GameLifeTests
 		TestGame.Start(dataDir);
 
 		Assert.Equal(gold, TestGame.Data.playerState.MoneyGold);
-		Assert.True(gold < 999888888f);
+		Assert.True(gold < 1999888f);
 		TestGame.AssertNoExceptions();
 	}
 
@@ -114,15 +114,15 @@ public class GameLifeTests
 
 		Assert.Empty(Singleton.Instance.workshopState.machinesInsideList);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<MachineController>());
-		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyRUB);
+		Assert.Equal(1999888f, TestGame.Data.playerState.MoneyRUB);
 		string screen = TestGame.Screen();
 		Assert.Contains("machineCounterText: 0", screen);
-		Assert.Contains("rubValueText: " + Singleton.Float2StrInt(999888888f), screen);
+		Assert.Contains("rubValueText: " + Singleton.Float2StrInt(1999888f), screen);
 		Assert.DoesNotContain("SettingPanel/NewGameButton", screen);
 		GameDataManager saved = new GameDataManager();
 		saved.Load();
 		Assert.Empty(saved.workshopList.Single().machinesInsideList);
-		Assert.Equal(999888888f, saved.playerState.MoneyRUB);
+		Assert.Equal(1999888f, saved.playerState.MoneyRUB);
 		TestGame.AssertNoExceptions();
 	}
 

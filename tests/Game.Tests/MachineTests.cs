@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Machines: buy and place, the machine window, the store window (jobs 6, 7 and 8).</summary>
 public class MachineTests
 {
-	private const float StartMoney = 999888888f;
+	private const float StartMoney = 1999888f;
 
 	[Fact]
 	public void BuyingCt16k20InTheShopPlacesItChargesAndAddsExperience()
@@ -32,6 +32,22 @@ public class MachineTests
 		Assert.Contains("machineCounterText: 1", screen);
 		Assert.Contains("emplInfoText: 0/2", screen);
 		Assert.DoesNotContain("OkCancelDialog", screen);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void AGoldPriceIsTakenExactlyAndTheMoneyPanelReachesTheBalance()
+	{
+		TestGame.Start();
+		TestGame.Run("click ShopButton");
+		TestGame.Run("click buyGoldButton");
+		TestGame.Run("click OkCancelDialog/okButton");
+
+		Assert.Single(Singleton.Instance.workshopState.machinesInsideList);
+		Assert.Equal(10f, StartMoney - TestGame.Data.playerState.MoneyGold);
+		Assert.Equal(StartMoney, TestGame.Data.playerState.MoneyRUB);
+		TestGame.Frames(60);
+		Assert.Contains("goldValueText: " + Singleton.Float2StrInt(StartMoney - 10f), TestGame.Screen());
 		TestGame.AssertNoExceptions();
 	}
 

@@ -12,8 +12,8 @@ public class StartTests
 		string dataDir = TestGame.Start();
 
 		Assert.Equal("1", Singleton.Instance.workshopState.WorkshopId);
-		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyRUB);
-		Assert.Equal(999888888f, TestGame.Data.playerState.MoneyGold);
+		Assert.Equal(1999888f, TestGame.Data.playerState.MoneyRUB);
+		Assert.Equal(1999888f, TestGame.Data.playerState.MoneyGold);
 		Assert.Equal(1, TestGame.Data.playerState.Lvl);
 		Assert.True(PlayersTargetState.TargetIsActive(PlayersTargetState.TargetType.EduHello));
 		string screen = TestGame.Screen();
@@ -34,7 +34,7 @@ public class StartTests
 		TestGame.Start(dataDir);
 
 		Assert.Equal(money, TestGame.Data.playerState.MoneyRUB);
-		Assert.True(money < 999888888f - 90000f);
+		Assert.True(money < 1999888f - 90000f);
 		Assert.Equal(2, TestGame.Data.playerState.Lvl);
 		Assert.False(TestGame.Data.isFirstRun);
 		TestGame.AssertNoExceptions();

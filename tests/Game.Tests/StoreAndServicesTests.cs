@@ -173,7 +173,7 @@ public class StoreAndServicesTests
 	{
 		string printed = TestGame.Printed(() => TestGame.Start());
 
-		Assert.Contains("[Analytics] PlayerLvlUp: PlayerGold=999888900, PlayerRub=999888900, PlayerLvl=1, WorkshopCount=1, MachinesCount=0, RepairersCount=0, DoneOrdersCount=0", printed);
+		Assert.Contains("[Analytics] PlayerLvlUp: PlayerGold=1999888, PlayerRub=1999888, PlayerLvl=1, WorkshopCount=1, MachinesCount=0, RepairersCount=0, DoneOrdersCount=0", printed);
 		TestGame.AssertNoExceptions();
 	}
 
