@@ -773,7 +773,7 @@ public class MachineController : IsoObject {
 
         if (repairProgressBarIsActive)
         {
-            RepairProgressBar.Value = MachineState.RepairProgressPercent();
+            RepairProgressBar.Value = MachineState.RepairProgressPercent(false);
         }
     }
 

@@ -425,8 +425,8 @@ public class WindowMachineStateController : WindowController
         if (controllerIsInited)
         {
             stateText.text = GetMachineStateTxt(machineState);
-            ProgressbarDynamicTrashBox.FillAmount = machineState.BoxTrashValuePercent();
-            ProgressbarDynamicProductBox.FillAmount = machineState.BoxProductValuePercent();
+            ProgressbarDynamicTrashBox.FillAmount = machineState.BoxTrashValuePercent(true);
+            ProgressbarDynamicProductBox.FillAmount = machineState.BoxProductValuePercent(true);
             ProgressbarDynamicDeprication.FillAmount = machineState.DegradationPartOfOne();
             // Visibility and colour are redone only when actionState changes, so this work does
             // not run on every frame.

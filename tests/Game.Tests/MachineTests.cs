@@ -93,11 +93,18 @@ public class MachineTests
 		Assert.Equal(machine.CalcBusyTiles().OrderBy(x => x.x).ThenBy(x => x.y),
 			Singleton.Instance.workshopState.busyTilesList.Select(x => x.curIsoPos).OrderBy(x => x.x).ThenBy(x => x.y));
 
-		machine.SetBoxValue(MachineController.BoxType.Product, MachineController.BoxState.Full);
+		// The box bars show the fill in per cent of the box, "full" only for a full box.
+		machine.AddBoxValue(MachineController.BoxType.Product, machine.MachineDescription.boxSizeProduct * 0.03f);
 		TestGame.Run("tap " + machine.SceneObjectId);
+		TestGame.Frames(90);
+		Assert.Contains("boxProductProgressBackground/percentText: 3%", TestGame.Screen());
+		machine.SetBoxValue(MachineController.BoxType.Product, MachineController.BoxState.Full);
+		TestGame.Frames(90);
 		Assert.Contains("boxProductProgressBackground/percentText: Нажмите, чтобы очистить", TestGame.Screen());
 		TestGame.Run("click ClearProductBoxButton");
 		Assert.False(machine.BoxIsFull(MachineController.BoxType.Product));
+		TestGame.Frames(90);
+		Assert.Contains("boxProductProgressBackground/percentText: 0%", TestGame.Screen());
 
 		TestGame.Run("click ToStoreButton");
 		TestGame.Run("click LeftButton");

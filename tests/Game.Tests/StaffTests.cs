@@ -200,6 +200,10 @@ public class StaffTests
 		Assert.Equal(machine.GetEmplPos(ManState.ManType.Repairer), repairer.targetIsoPos);
 		Assert.True(NearTheDoor(repairer.curIsoPos));
 
+		// The bar over the machine follows the repair from 0 to 1.
+		TestGame.Data.repairResearchSpreedFactor = 20;
+		TestGame.Wait(0.5);
+		Assert.InRange(TestGame.Find<SceneProgressbar>().Value, 0.01f, 0.5f);
 		// As if the repairers' education were researched: the repair ends in a fraction of a second.
 		TestGame.Data.repairResearchSpreedFactor = 10000;
 		TestGame.Wait(0.2);
