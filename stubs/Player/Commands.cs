@@ -76,7 +76,7 @@ public static class Commands
 		}
 	}
 
-	// The active Texts (with their text) and Buttons, in hierarchy order, then where the main camera looks.
+	// The active Texts (with their text) and Buttons (with their image's sprite), in hierarchy order, then where the main camera looks.
 	public static List<string> Screen()
 	{
 		List<string> lines = new List<string>();
@@ -87,7 +87,8 @@ public static class Commands
 					lines.Add("Text  " + PathOf(go) + ": " + text.text.Replace("\r", "").Replace("\n", " | "));
 			foreach (Button button in go.GetComponents<Button>())
 				if (button.isActiveAndEnabled)
-					lines.Add("Button " + PathOf(go) + (button.interactable ? "" : " (disabled)"));
+					lines.Add("Button " + PathOf(go) + (button.interactable ? "" : " (disabled)")
+						+ (button.image != null && button.image.sprite != null ? " sprite " + button.image.sprite.name : ""));
 		}
 		Camera camera = Camera.main;
 		if (camera != null)

@@ -139,17 +139,21 @@ public class GameLifeTests
 		TestGame.Run("click OtherSoundsButton");
 		Assert.False(sound.audioSourceBackTrack.enabled);
 		Assert.False(SettingManager.Instance.PlayOtherSounds);
+		SettingController shown = TestGame.Find<SettingController>();
+		Assert.Contains("BackTrackButton sprite " + shown.backTrackButtonSpriteDisable.name, TestGame.Screen());
+		Assert.Contains("OtherSoundsButton sprite " + shown.otherSoundsButtonSpriteDisable.name, TestGame.Screen());
 
 		TestGame.Start(dataDir);
 		TestGame.Frames(40);
 		SettingController setting = TestGame.Find<SettingController>();
 		Assert.False(SoundManager.Instance().audioSourceBackTrack.enabled);
 		Assert.False(SettingManager.Instance.PlayOtherSounds);
-		Assert.Same(setting.backTrackButtonSpriteDisable, setting.backTrackButton.image.sprite);
-		Assert.Same(setting.otherSoundsButtonSpriteDisable, setting.otherSoundsButton.image.sprite);
 		TestGame.Run("click SettingsButton");
+		Assert.Contains("BackTrackButton sprite " + setting.backTrackButtonSpriteDisable.name, TestGame.Screen());
+		Assert.Contains("OtherSoundsButton sprite " + setting.otherSoundsButtonSpriteDisable.name, TestGame.Screen());
 		TestGame.Run("click BackTrackButton");
 		Assert.True(SoundManager.Instance().audioSourceBackTrack.enabled);
+		Assert.Contains("BackTrackButton sprite " + setting.backTrackButtonSpriteEnable.name, TestGame.Screen());
 		TestGame.AssertNoExceptions();
 	}
 

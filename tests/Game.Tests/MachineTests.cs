@@ -15,7 +15,7 @@ public class MachineTests
 		TestGame.Run("click ShopButton");
 		TestGame.Run("click buyRUBButton");
 		Assert.Contains("OkCancelDialog/dialogText: Установка станка", TestGame.Screen());
-		Assert.Contains("Button OkCancelDialog/okButton\n", TestGame.Screen());
+		Assert.Contains("Button OkCancelDialog/okButton sprite ", TestGame.Screen());
 
 		TestGame.Run("click OkCancelDialog/okButton");
 

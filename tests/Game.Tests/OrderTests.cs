@@ -56,7 +56,7 @@ public class OrderTests
 		TestGame.Run("click getOrderButton");
 		string screen = TestGame.Screen();
 		Assert.Contains(OrderInfoMaterial + "/itemCountText: 2/2", screen);
-		Assert.Contains("Button OrderInfoWindow/AcceptButton\n", screen);
+		Assert.Contains("Button OrderInfoWindow/AcceptButton sprite ", screen);
 		TestGame.AssertNoExceptions();
 	}
 

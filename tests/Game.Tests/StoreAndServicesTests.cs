@@ -124,7 +124,7 @@ public class StoreAndServicesTests
 		string screen = TestGame.Screen();
 		Assert.Contains("Button DonateWindow/AdvertGoldButton (disabled)", screen);
 		Assert.Contains("DonateWindow/rewardedAdvertDayCounterGold: 0", screen);
-		Assert.Contains("Button DonateWindow/AdvertRubButton\n", screen);
+		Assert.Contains("Button DonateWindow/AdvertRubButton sprite ", screen);
 		Assert.False(DonateWindowController.Instance.advertGoldButton_1.GetComponent<Outline>().enabled);
 		TestGame.AssertNoExceptions();
 	}
