@@ -1,4 +1,5 @@
 // Stand-in of UnityWebRequest (UnityEngine.Networking) and WWWForm for running the game here: a real HTTP POST through HttpClient.
+// The setting GAME_PURCHASE_REPORT_URL points the game's purchase server at an address on this machine, as a hosts entry would.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -28,6 +29,7 @@ namespace UnityEngine.Networking
 	public class UnityWebRequest : IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+		private const string PurchaseServerUrl = "http://purchases.example/iap_android.php";
 		private readonly WWWForm form;
 		private AsyncOperation operation;
 		private volatile string errorText;
@@ -60,12 +62,14 @@ namespace UnityEngine.Networking
 		{
 			operation = new AsyncOperation();
 			AsyncOperation op = operation;
+			string setting = Environment.GetEnvironmentVariable("GAME_PURCHASE_REPORT_URL");
+			string target = url == PurchaseServerUrl && !string.IsNullOrEmpty(setting) ? setting : url;
 			Task.Run(async () =>
 			{
 				try
 				{
 					using (FormUrlEncodedContent content = new FormUrlEncodedContent(form.fields))
-					using (HttpResponseMessage response = await client.PostAsync(url, content))
+					using (HttpResponseMessage response = await client.PostAsync(target, content))
 						responseCode = (long)response.StatusCode;
 				}
 				catch (Exception e)

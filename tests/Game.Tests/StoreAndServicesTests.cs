@@ -1,9 +1,14 @@
 using System;
 using System.Collections;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
+using System.Web;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -143,6 +148,56 @@ public class StoreAndServicesTests
 
 		Assert.Equal(DonateManager.GOLD50, ((ArrayList)queue["test-purchase"])[1]);
 		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void DeliveredPurchaseIsReportedToThePurchaseServer()
+	{
+		TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
+		freePort.Start();
+		string address = "http://127.0.0.1:" + ((IPEndPoint)freePort.LocalEndpoint).Port + "/";
+		freePort.Stop();
+		using (HttpListener server = new HttpListener())
+		{
+			server.Prefixes.Add(address);
+			server.Start();
+			Task<HttpListenerContext> report = server.GetContextAsync();
+			Environment.SetEnvironmentVariable("GAME_PURCHASE_REPORT_URL", address + "iap_android.php");
+			try
+			{
+				TestGame.Start();
+				InfoPanelController panel = InfoPanelController.Instance();
+				IDictionary queue = (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+				TestGame.Data.playerState.MoneyGold = 100;
+				int rub = (int)TestGame.Data.playerState.MoneyRUB;
+				Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
+				IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
+				TestGame.Frames(2);
+				TestGame.Run("click Buy_gold.50");
+
+				string printed = TestGame.Printed(() =>
+				{
+					IAPButton.IAPButtonStoreManager.Instance.DeliverForTest(DonateManager.GOLD50);
+					FramesUntil(() => report.IsCompleted);
+					HttpListenerContext received = report.Result;
+					Assert.Equal("/iap_android.php", received.Request.Url.AbsolutePath);
+					NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(received.Request.InputStream).ReadToEnd());
+					received.Response.Close();
+					Assert.StartsWith("test-transaction-", form["PurchId"]);
+					Assert.Equal(DonateManager.GOLD50, form["ProductId"]);
+					Assert.Equal(new[] { rub.ToString(), "100", rub.ToString(), "150" }, new[] { form["BeforeRub"], form["BeforeGold"], form["AfterRub"], form["AfterGold"] });
+					TestGame.Wait(1);
+				});
+
+				Assert.Contains("Purch Form upload complete!", printed);
+				Assert.Empty(queue);
+				TestGame.AssertNoExceptions();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PURCHASE_REPORT_URL", null);
+			}
+		}
 	}
 
 	[Fact]
