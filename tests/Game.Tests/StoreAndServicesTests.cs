@@ -46,10 +46,7 @@ public class StoreAndServicesTests
 	{
 		string dataDir = TestGame.Start();
 		TestGame.Data.playerState.MoneyGold = 100;
-		Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
-		IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
-		TestGame.Frames(2);
-		TestGame.Run("click Buy_gold.50");
+		ConnectAndBuy("Buy_gold.50");
 		Assert.True(DonateStoreResponsePreloader.Instance.IsActive());
 		string bkp = Path.Combine(dataDir, "BkpSave", "GameDataManager__0001.dat");
 		string dubleBkp = Path.Combine(dataDir, "DubleBkpSave", "GameDataManager__0001.dat");
@@ -75,10 +72,7 @@ public class StoreAndServicesTests
 	public void StoreThatDoesNotAnswerAPurchaseEndsTheWait()
 	{
 		TestGame.Start();
-		Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
-		IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
-		TestGame.Frames(2);
-		TestGame.Run("click Buy_PlayRUB.20000");
+		ConnectAndBuy("Buy_PlayRUB.20000");
 		Assert.True(DonateStoreResponsePreloader.Instance.IsActive());
 
 		TestGame.Frames(910);
@@ -139,7 +133,7 @@ public class StoreAndServicesTests
 	{
 		TestGame.Start();
 		InfoPanelController panel = InfoPanelController.Instance();
-		IDictionary queue = (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+		IDictionary queue = SendQueue(panel);
 		panel.SendPurchInfo2Server("test-purchase", DonateManager.GOLD50, 100, 100, 100, 150);
 
 		FramesUntil(() => queue.Contains("test-purchase"));
@@ -167,13 +161,10 @@ public class StoreAndServicesTests
 			{
 				TestGame.Start();
 				InfoPanelController panel = InfoPanelController.Instance();
-				IDictionary queue = (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+				IDictionary queue = SendQueue(panel);
 				TestGame.Data.playerState.MoneyGold = 100;
 				int rub = (int)TestGame.Data.playerState.MoneyRUB;
-				Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
-				IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
-				TestGame.Frames(2);
-				TestGame.Run("click Buy_gold.50");
+				ConnectAndBuy("Buy_gold.50");
 
 				string printed = TestGame.Printed(() =>
 				{
@@ -233,6 +224,21 @@ public class StoreAndServicesTests
 	}
 
 	// Frames, one at a time, until the condition holds (the web request runs on the real clock).
+	// The donate window opened, the store connected by the test's own call, then the product's buy button pressed.
+	private static void ConnectAndBuy(string _button)
+	{
+		Singleton.Instance.uiManager.ShowBuyPlayMoneyWindow(false);
+		IAPButton.IAPButtonStoreManager.Instance.ConnectForTest();
+		TestGame.Frames(2);
+		TestGame.Run("click " + _button);
+	}
+
+	// The purchase reports waiting to be sent again, by purchase id.
+	private static IDictionary SendQueue(InfoPanelController _panel)
+	{
+		return (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_panel);
+	}
+
 	private static void FramesUntil(Func<bool> _condition)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
