@@ -453,7 +453,7 @@ public class BuyAll4Order
         {
             ValidateBuyItem(materialDescription, delegate ()
             {
-                Singleton.Currency curCurrency = rubAmountIsValid ? Singleton.Currency.RUB : Singleton.Currency.Gold;
+                Singleton.Currency curCurrency = rubAmountIsValid && materialDescription.priceRUB > 0 ? Singleton.Currency.RUB : Singleton.Currency.Gold;
                 Singleton.Instance.materialManager.BuyMaterial(materialDescription, curCurrency, false, 1);
             });
         }

@@ -118,12 +118,13 @@ public class HRManager
 
 	/// <summary>
 	/// Repairers never get a machine here. The search runs on an id-less clone, and the method
-	/// returns whether a state was found, even if its scene object or controller is missing.
-	/// RecruitMan relies on that return value to end its loop.
+	/// returns whether the man was attached; a state whose scene object or controller is missing
+	/// counts as not found. RecruitMan relies on that return value to end its loop.
 	/// </summary>
 	protected bool FindMachine4NewMan(ManState _manState, ManDescription _manDescription)
 	{
 		MachineState machineState = null; 
+		bool attached = false;
 		if (_manDescription.ManType != ManState.ManType.Repairer)
 		{
 			ManState iManState = (ManState)_manState.CloneWithoutId ();
@@ -138,6 +139,7 @@ public class HRManager
 				MachineController machineController = gameObject.GetComponent<MachineController>();
 				if (machineController != null) {
 					AttachMan2Machine (_manState, machineController, machineState);
+					attached = true;
 				} else 
 				{
 					Debug.LogError (string.Format("Станок {0}, не имеет контроллера", machineState.SceneObjectId));
@@ -148,7 +150,7 @@ public class HRManager
 			}
 		}
 
-		return machineState != null;
+		return attached;
 	}
 
     public int CalcNeedWorkers()
@@ -165,9 +167,10 @@ public class HRManager
     /// <summary>
     /// Machines are counted per required worker level, and levels are visited in ascending order.
     /// Each level needs ceil(n/3) engineers. If the previous level left a remainder and the free
-    /// slots in this level's last group are at least that remainder, one engineer is saved.
+    /// slots in this level's last group are at least that remainder, one engineer is saved, and
+    /// the merged group's machines are the remainder carried to the next level.
     /// Example: counts {1:4, 2:2} give 2, then a remainder of 1; the next level's 2 leaves 1 free
-    /// slot, which is at least 1, so the result is 2 - 1 + 1 = 2.
+    /// slot, which is at least 1, so the result is 2 - 1 + 1 = 2, with nothing carried on.
     /// </summary>
     public int CalcNeedEngineers()
     {
@@ -199,6 +202,7 @@ public class HRManager
             int countFree = 0;
             foreach (var curValue in lvlWorkerMachineCountByType.Values)
             {
+                int merged = 0;
                 if (countFree > 0)
                 {
                     int ost = curValue % 3;
@@ -208,11 +212,12 @@ public class HRManager
 						if (ost >= countFree)
 						{
 							needCount -= 1;
+							merged = countFree;
 						}
                     }
                 }
                 needCount += Mathf.CeilToInt(curValue / 3f);
-                countFree = curValue % 3;
+                countFree = (curValue + merged) % 3;
             }
 
 			countEngineers += needCount;

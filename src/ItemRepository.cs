@@ -61,8 +61,8 @@ public class ItemRepository {
 	/// <returns>преобразованная строка</returns>
 	/// <param name="_value">значиние, требующее преобразования</param>
 	public float FloatValue(String _value) {
-		// Parsing uses the current culture, so the decimal separator depends on the device locale.
-		return float.Parse (_value.Replace ("\"", string.Empty));
+		// The files use a dot as the decimal separator, whatever the device locale.
+		return float.Parse (_value.Replace ("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

@@ -412,10 +412,11 @@ public class MachineState : SceneObjectState, IUIWindowTile
     {
         MachineDescription machineDescription = GetMachineDescription();
         float result = machineDescription.priceRUB;
-        // A fully worn machine sells for 10% of its RUB price, and this branch has no Gold
-        // fallback.
+        // A fully worn machine sells for 10% of its price, a Gold-only one through the currency
+        // rate as below.
         if (status == Status.FullDegradation)
         {
+            if (result == 0f) result = machineDescription.priceGold * Singleton.Instance.currencyRate;
             result *= 0.1f;
         }
         else
@@ -675,16 +676,16 @@ public class MachineState : SceneObjectState, IUIWindowTile
 
     public void ClearBoxWithCheck(bool _playSound = true)
     {
-        // Only one box is cleared per call, and the trash box goes first. The _playSound argument
-        // has no effect.
+        // Only one box is cleared per call, and the trash box goes first. The sound plays only
+        // with _playSound.
         if (BoxIsFull(MachineController.BoxType.Trash))
         {
-            SoundManager.Instance().PlayClearBox();
+            if (_playSound) SoundManager.Instance().PlayClearBox();
             ClearBox(MachineController.BoxType.Trash);
         }
         else if (BoxIsFull(MachineController.BoxType.Product))
         {
-            SoundManager.Instance().PlayClearBox();
+            if (_playSound) SoundManager.Instance().PlayClearBox();
             ClearBox(MachineController.BoxType.Product);
         }
     }

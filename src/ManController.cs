@@ -275,7 +275,9 @@ public class ManController : IsoObject
 
             SetPositionIso(curPos);
         }
-        else
+        // A queued path that is still being recomputed is walked first: the man stops, respawns or
+        // leaves only once no path is left.
+        else if (newPath.Count == 0)
         {
             this.ManState.inTransit = false;
 

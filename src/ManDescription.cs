@@ -106,10 +106,10 @@ public class ManDescription : ItemDescription
 
 	public static ManDescription Find(ManState.ManType _manType, int _lvl, bool _showErrors = true) {
 		string manId = GetManItemId(_manType, _lvl);
-		// The cast assumes emplAllList holds only ManDescription entries; a miss logs an error and
-		// returns null regardless of _showErrors.
+		// The cast assumes emplAllList holds only ManDescription entries; a miss returns null and
+		// logs an error only with _showErrors.
 		ManDescription manDesc = (ManDescription)Singleton.Instance.emplAllList.Find(x => x.ItemId == manId);
-		if (manDesc == null) {
+		if (_showErrors && manDesc == null) {
 			Debug.LogError(string.Format("Сотрудник {0} не найден", manId));
 		}
 		return manDesc;
@@ -117,7 +117,7 @@ public class ManDescription : ItemDescription
 
 	public static ManDescription Find(string _manId, bool _showErrors = true) {
 		ManDescription manDesc = (ManDescription)Singleton.Instance.emplAllList.Find(x => x.ItemId == _manId);
-		if (manDesc == null) {
+		if (_showErrors && manDesc == null) {
 			Debug.LogError(string.Format("Сотрудник {0} не найден", _manId));
 		}
 		return manDesc;

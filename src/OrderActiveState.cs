@@ -513,10 +513,13 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 					}
 				}
 				var engineer = machineState.GetEmplState(ManState.ManType.Engineer);
-				// An engineer shared by several machines gains experience once per tick.
-				if ((engineer != null) && !addedEngineerStateList.Contains(engineer)) {
-					engineer.AddExp(ExpPerSec(deltaTimeB));
-					addedEngineerStateList.Add(engineer);
+				// An engineer shared by several machines gains experience once per tick, and his
+				// salary debt stops each of them.
+				if (engineer != null) {
+					if (!addedEngineerStateList.Contains(engineer)) {
+						engineer.AddExp(ExpPerSec(deltaTimeB));
+						addedEngineerStateList.Add(engineer);
+					}
 					if (engineer.SalaryDebt > 0) {
 						// An engineer's salary debt stops the machine only when the order's staff
 						// list requires an engineer.

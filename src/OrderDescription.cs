@@ -382,10 +382,10 @@ public class OrderDescription : ItemDescription
     
     protected float CalcEfficiency(float _workerEfficiency, float _engineerEfficiency, int _needEmplsLvl = 0, int _currentWorkerLvl = 0, int _currentEngineerLvl = 0)
     {
-        // (current level - needed level) / 10 uses integer division, so only a level gap of 10 or
-        // more changes efficiency. When there is no engineer (efficiency 0) the factor is 1. For
-        // example, worker 0.8 and engineer 1.2 give 0.8 * 1.2 = 0.96.
-        return (_workerEfficiency + (_currentWorkerLvl - _needEmplsLvl) / 10) * (_engineerEfficiency == 0 ? 1 : _engineerEfficiency + (_currentEngineerLvl - _needEmplsLvl) / 10);
+        // Each level above the needed one adds 0.1 to the efficiency. When there is no engineer
+        // (efficiency 0) the factor is 1. For example, worker 0.8 and engineer 1.2 give 0.8 * 1.2
+        // = 0.96, and a worker one level above the needed one gives 0.9 * 1.2 = 1.08.
+        return (_workerEfficiency + (_currentWorkerLvl - _needEmplsLvl) / 10f) * (_engineerEfficiency == 0 ? 1 : _engineerEfficiency + (_currentEngineerLvl - _needEmplsLvl) / 10f);
     }
 
     /// <summary>
@@ -504,13 +504,13 @@ public class OrderDescription : ItemDescription
 
         float averageEfficiency = CalcAverageEfficiency(_orderActiveState);
 
-        int machinesCount = MachinesCount();
+        int machinesCount = MachinesCountAll();
         if (machinesCount != 0)
         {
             float timeOnCreate = ProduceDescription.TimeOnCreate;
-            // Quantity is split by the number of distinct machine types, not by machine units. For
-            // example, 100 s per item, 20 ordered, 2 types and efficiency 1 give 1000 s. A
-            // research factor of 0.2 then cuts this to 800 s.
+            // Quantity is split by the number of machine units. For example, 100 s per item, 20
+            // ordered, 2 machines and efficiency 1 give 1000 s. A research factor of 0.2 then cuts
+            // this to 800 s.
             productionTime = timeOnCreate * (_qtyOrdered / machinesCount) / averageEfficiency;
             productionTime -= Singleton.Instance.gameDataManager.productionResearchSpeedFactor * productionTime;
         }

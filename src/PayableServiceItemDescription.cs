@@ -220,14 +220,17 @@ public class PayableServiceItemDescription : ItemDescription
     public Boolean DoRepairAllMachines()
     {
         Boolean isSuccess = true;
+        // The price is counted again, so machines that broke after the message was built are paid
+        // for too.
+        PayableServiceItemDescription counted = RepairAllMachines();
+        priceGold = counted.priceGold;
+        expUp = counted.expUp;
         if (Singleton.Instance.gameManager.ValidateBuy(this, Singleton.Currency.Gold, "Недостаточно монет.") == false)
         {
             return false;
         }
         
-        // Every broken machine is repaired, but the charge is the price this object was built
-        // with. Broken machines counted when it was created set that price, so machines that broke
-        // later are repaired for free.
+        // Every broken machine is repaired, at the price counted above.
         Singleton.Instance.machineManager.GetMachineList().FindAll(delegate (MachineState x)
         {
             return x.IsBroken;

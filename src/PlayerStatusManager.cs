@@ -282,7 +282,7 @@ public class PlayerStatusManager
 
 	public bool StatusIsOpen(StatusType _status)
 	{
-		return _status >= this.CurrentStatus;
+		return _status <= this.CurrentStatus;
 	}
 
 	public void BuildStatusList()

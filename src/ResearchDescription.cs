@@ -138,9 +138,8 @@ public class ResearchDescription : ItemDescription
 	public override bool IsAvailable()
 	{
 		bool ret = base.IsAvailable();
-		// A prerequisite other than None must have a state in researchList, or GetPreResearchState
-		// returns null and this line throws.
-		ret = ret && (preResearchType == ResearchType.None || GetPreResearchState().CurrentStatus == ResearchState.Status.Finished);
+		// A prerequisite with no state in researchList has never been finished.
+		ret = ret && (preResearchType == ResearchType.None || GetPreResearchState()?.CurrentStatus == ResearchState.Status.Finished);
 		return ret;
 	}
 

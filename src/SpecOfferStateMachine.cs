@@ -10,7 +10,8 @@ public class SpecOfferStateMachine: SpecOfferState {
 	}
 
 	public MachineDescription offerMachineDescription {
-		// The cast expects the offered item to be a MachineDescription.
-		get { return ( MachineDescription )offerItemDescription; }
+		// The cast expects the offered item to be a MachineDescription; after a load the
+		// description is looked up again by its id.
+		get { return ( MachineDescription )OfferItemDescription; }
 	}
 }

@@ -158,6 +158,50 @@ public class OrderTests
 	}
 
 	[Fact]
+	public void BuyAllPaysForAMaterialWithNoRublePriceInGold()
+	{
+		TestGame.Start();
+		PlaceMachineWithStaff();
+		MaterialDescription rod = (MaterialDescription)Singleton.Instance.materialItemRepository.itemList.Single(x => ((MaterialDescription)x).materialType == MaterialDescription.MaterialType.SteelRod);
+		rod.priceRUB = 0;
+		// Buy-all is offered once an order has been done.
+		TestGame.Data.doneOrderCounter = 1;
+		float rub = TestGame.Data.playerState.MoneyRUB;
+		float gold = TestGame.Data.playerState.MoneyGold;
+
+		TestGame.Run("click OrdersButton");
+		TestGame.Run("click getOrderButton");
+		TestGame.Run("click BuyAllButton");
+		TestGame.Run("click PayableServiceInfoPanel/buyGoldButton");
+		Assert.Equal("OrderId_1", TestGame.Data.orderActiveList.Single().OrderId);
+		Assert.Equal(rub, TestGame.Data.playerState.MoneyRUB);
+		// Two rods at a coin each, and the service's coin.
+		Assert.Equal(gold - 2 * rod.priceGold - 1, TestGame.Data.playerState.MoneyGold);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void EachLevelOfAWorkerAboveTheOrdersLevelAddsATenthToTheEfficiency()
+	{
+		TestGame.Start();
+		MachineState machine = PlaceMachineWithStaff();
+		ManState worker = machine.GetEmplState(ManState.ManType.Worker);
+		ManState engineer = machine.GetEmplState(ManState.ManType.Engineer);
+		worker.AddExp(worker.ManDescription.lvlUpExp);
+		TestGame.Run("click StaffListButton");
+		TestGame.Run("click lvlUpButton");
+		TestGame.Run("click InfoActionDialog/LeftButton");
+		TestGame.Run("click WindowDefault(Clone)/CloseButton");
+
+		OrderActiveState order = TakeOrder(machine, 1, 2);
+
+		Assert.Equal(0, order.OrderDescription.NeedEmplsLvl());
+		Assert.Equal(1, worker.lvl);
+		Assert.Equal((worker.ManDescription.efficiency + 0.1f) * engineer.ManDescription.efficiency, order.OrderDescription.CalcAverageEfficiency(order), 4);
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
 	public void CancelActiveOrderFromTheActiveList()
 	{
 		TestGame.Start();

@@ -163,6 +163,8 @@ public class ProgressTests
 		WindowTileIniterPlayerStatus[] tiles = UnityEngine.Object.FindObjectsOfType<WindowTileIniterPlayerStatus>().OrderBy(x => (int)x.playerStatusDescription.StatusType).ToArray();
 		Assert.Equal(new[] { false, false, false, true, true, true, true, true, true, true, true, true }, tiles.Select(IsGrey).ToArray());
 		Assert.Equal(new[] { false, false, true, false }, tiles.Take(4).Select(x => x.starImage.gameObject.activeSelf).ToArray());
+		// The ranks passed and the current one are open, the later ones are not.
+		Assert.Equal(tiles.Select(x => !IsGrey(x)).ToArray(), tiles.Select(x => PlayerStatusManager.Instance.StatusIsOpen(x.playerStatusDescription.StatusType)).ToArray());
 		ScrollRect scroll = PlayerStatusWindowController.Instance.scrollVlow.scrollView.GetComponent<ScrollRect>();
 		Assert.Equal(1f - 2f / 11f, scroll.verticalNormalizedPosition, 4);
 		TestGame.AssertNoExceptions();

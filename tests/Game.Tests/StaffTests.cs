@@ -145,6 +145,41 @@ public class StaffTests
 	}
 
 	[Fact]
+	public void AnIdleManSentOutOnAPathFromAnotherTileWalksItBeforeHeIsGone()
+	{
+		TestGame.Start();
+		TestGame.PlaceMachine();
+		ManState worker = HireFromShop(ManState.ManType.Worker, 1);
+		TestGame.Frames(WalkFrames);
+		Assert.False(worker.inTransit);
+		ManController controller = worker.GetController<ManController>();
+
+		// The path to the door from the next tile of his way there.
+		Vector2 nextTile = (Vector2)Singleton.Instance.workshop.GetPath(worker.curIsoPos, ManController.SpawnPos())[1];
+		controller.SetPath(Singleton.Instance.workshop.GetPath(nextTile, ManController.SpawnPos()), true);
+		TestGame.Frames(3);
+		Assert.NotNull(worker.GetGameObject());
+		Assert.True(worker.inTransit);
+
+		TestGame.Frames(WalkFrames);
+		Assert.Null(worker.GetGameObject());
+		TestGame.AssertNoExceptions();
+	}
+
+	[Fact]
+	public void EngineersNeededCarryTheMachinesLeftOverFromALevelBelow()
+	{
+		TestGame.Start();
+		// Machines of the workers' levels 0, 1, 1 and 2: one engineer serves the first three, a second one the last.
+		foreach (string machineId in new[] { "CT16k20", "CT6180", "CT6180", "VTM3L" })
+			Singleton.Instance.workshopState.machinesInsideList.Add(MachineState.ConstructFromMachineDescription((MachineDescription)Singleton.Instance.machineItemRepository.Find(machineId)));
+
+		Assert.Equal(2, Singleton.Instance.hrManager.CalcNeedEngineers());
+		InfoPanelController.Instance().InitEmplInfoPanel();
+		Assert.Contains("InfoPanel/emplInfoText: 0/6", TestGame.Screen());
+	}
+
+	[Fact]
 	public void DailySalaryRunsUpADebtAndTheFourthUnpaidDayMakesTheManLeave()
 	{
 		TestGame.Start();

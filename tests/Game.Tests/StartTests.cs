@@ -24,6 +24,27 @@ public class StartTests
 	}
 
 	[Fact]
+	public void DataFilesReadTheSameOnADeviceWithACommaDecimalSeparator()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+		try
+		{
+			TestGame.Start();
+			ProduceItemRepository produce = new ProduceItemRepository();
+			produce.CreateItemFromFileLine("99;8;20.25;5;1;Вал".Split(ItemRepository.CSV_DELIMITER));
+			ProduceDescription item = (ProduceDescription)produce.Find(ProduceItemRepository.Id2ProduceId("99"));
+			Assert.Equal(20.25f, item.weight);
+			Assert.Equal(5f, item.trashWeight);
+			Assert.Equal(2.5f, produce.FloatValue("2.5"));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void SavedGameComesBackAfterReload()
 	{
 		string dataDir = TestGame.Start();
