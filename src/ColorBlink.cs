@@ -172,11 +172,11 @@ public class ColorBlink : MonoBehaviour {
 	protected void InitTimeOut() {
 		// Pauses for timeOutMax after the upward half, before turning down, and for timeOutMin
 		// after the downward half.
-		if (timeOutMax > 0 && commonDirection < 0) {
+		if (timeOutMax > 0 && commonDirection > 0) {
 			timeOutCur = timeOutMax;
 		}
 
-		if (timeOutMin > 0 && commonDirection > 0) {
+		if (timeOutMin > 0 && commonDirection < 0) {
 			timeOutCur = timeOutMin;
 		}
 	}

@@ -75,7 +75,7 @@ public class InfoActionDialogController : WindowController
         // queued or dropped.
         if (!gameObject.activeSelf)
         {
-            Button[] buttons = gameObject.GetComponentsInChildren<Button>();
+            Button[] buttons = gameObject.GetComponentsInChildren<Button>(true);
 
             // Re-enable buttons, which may have been left non-interactable by an earlier use.
             for (int i = 0; i < buttons.Length; i++) buttons[i].interactable = true;

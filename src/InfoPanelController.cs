@@ -33,8 +33,9 @@ public class InfoPanelController : MonoBehaviour
     {
         if(!instance)
         {
-            // Also finds the panel while it is inactive; the first match is cached.
-            instance = Resources.FindObjectsOfTypeAll<InfoPanelController>()[0];
+            // Also finds the panel while it is inactive; the first match is cached, none gives null.
+            InfoPanelController[] panels = Resources.FindObjectsOfTypeAll<InfoPanelController>();
+            instance = panels.Length > 0 ? panels[0] : null;
             if(!instance)
             {
                 Debug.LogError("InfoPanelController не найден");

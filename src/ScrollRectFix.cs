@@ -19,10 +19,10 @@ public class ScrollRectFix : MonoBehaviour {
 
 	protected void InitSizeScrollbar(Scrollbar _scrollBar){
 		if (scrollRect && _scrollBar) {
-			// The size is the visible fraction of content width, also used for the vertical bar.
-			// For example, viewport 300 over content 900 gives 0.33. At 1 or more, the bar is
-			// hidden.
-			float scrollBarSize = scrollRect.viewport.rect.width / scrollRect.content.rect.width;
+			// The size is the visible fraction of the content's width, or of its height for the
+			// vertical bar. For example, viewport 300 over content 900 gives 0.33. At 1 or more,
+			// the bar is hidden.
+			float scrollBarSize = _scrollBar == verticalScrollbarCorrect ? scrollRect.viewport.rect.height / scrollRect.content.rect.height : scrollRect.viewport.rect.width / scrollRect.content.rect.width;
 			if (_scrollBar.size != scrollBarSize)
 				_scrollBar.size = scrollBarSize;
 			bool scrollIsActive = scrollBarSize < 1;

@@ -4,9 +4,11 @@ public class UIArrowController : MonoBehaviour {
 
 	//Активируем/деактивируем все стрелки в сцене
 	public static void ActivateAll(bool _value) {
-		// Includes inactive arrows, so they can be shown again.
+		// Includes inactive arrows, so they can be shown again; the prefabs, which belong to no
+		// scene, stay as they are.
 		foreach (UIArrowController _ch in Resources.FindObjectsOfTypeAll<UIArrowController>()) {
-			_ch.gameObject.SetActive (_value);
+			if (_ch.gameObject.scene.IsValid ())
+				_ch.gameObject.SetActive (_value);
 		}
 	}
 

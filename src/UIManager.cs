@@ -126,7 +126,7 @@ public class UIManager : MonoBehaviour
         var ChildrenIn = Resources.FindObjectsOfTypeAll<Canvas>();
         for (int i = 0; i < ChildrenIn.Length; i++)
         {
-            var buttons = ChildrenIn[i].gameObject.GetComponentsInChildren<Button>();
+            var buttons = ChildrenIn[i].gameObject.GetComponentsInChildren<Button>(true);
             for (int j = 0; j < buttons.Length; j++)
             {
                 // Purchase buttons keep their state so they are never locked by this global

@@ -26,6 +26,14 @@ public class WindowDefaultController : WindowController
 
     protected DefaultWindowType defaultWindowType;
 
+    // Where the title stands in the prefab; each build of the tabs starts from it.
+    protected Vector3 windowTitleDefaultPosition;
+
+    protected void Awake()
+    {
+        windowTitleDefaultPosition = _windowTitleText.gameObject.transform.localPosition;
+    }
+
     /// <summary>
     /// Stores the type first because ShowWindow is expected to lead into InitTabs, which switches
     /// on it; _actveTabNum indexes into the tabs that InitTabs adds.
@@ -41,6 +49,9 @@ public class WindowDefaultController : WindowController
         // Reset on every build so only the machine list, which sets it to true, carries the flag;
         // otherwise a value left over from an earlier machine list window would stick.
         back2CurrentWorkshop = false;
+        // The title is put back in its place and shown before a type moves or hides it.
+        _windowTitleText.gameObject.transform.localPosition = windowTitleDefaultPosition;
+        _windowTitleText.gameObject.SetActive(true);
         
         #region instatiate the pop up window 
         //рекомендуется создавать и назначать информацию методов Init для отдельно взятого окна. (например shop1)
@@ -99,9 +110,8 @@ public class WindowDefaultController : WindowController
        
 
         _windowTitleText.text = "Управление оборудованием";
-        // The title is shifted by adding to its current localPosition, not set to a fixed value,
-        // so each rebuild on the same object moves it another 150 units left (x = 0 becomes -150,
-        // then -300).
+        // The title is shifted 150 units left of its place in the prefab (x = 0 becomes -150), on
+        // every rebuild alike.
         Vector3 windowTitlePosition = _windowTitleText.gameObject.transform.localPosition;
         windowTitlePosition.x -= 150f;
         _windowTitleText.gameObject.transform.localPosition = windowTitlePosition;
@@ -115,8 +125,7 @@ public class WindowDefaultController : WindowController
         tabList.Add(wt);
 
         _windowTitleText.text = "Цели";
-        // Same relative shift as the machine list: each build moves the title another 150 units
-        // left.
+        // Same shift as the machine list: 150 units left of the title's place.
         Vector3 windowTitlePosition = _windowTitleText.gameObject.transform.localPosition;
         windowTitlePosition.x -= 150f;
         _windowTitleText.gameObject.transform.localPosition = windowTitlePosition;
@@ -131,7 +140,7 @@ public class WindowDefaultController : WindowController
         tabList.Add(wt);
 
         _windowTitleText.text = "Переход по цехам";
-        // Same relative 150-unit left shift, repeated on every build.
+        // Same 150-unit left shift of the title's place.
         Vector3 windowTitlePosition = _windowTitleText.gameObject.transform.localPosition;
         windowTitlePosition.x -= 150f;
         _windowTitleText.gameObject.transform.localPosition = windowTitlePosition;
@@ -249,8 +258,8 @@ public class WindowDefaultController : WindowController
         tabList.Add(wt);
 
         _windowTitleText.text = "Исследования";
-        // The research title moves right by 50 on each build, against the 150-unit left shift used
-        // elsewhere.
+        // The research title moves right by 50 from its place, against the 150-unit left shift
+        // used elsewhere.
         Vector3 windowTitlePosition = _windowTitleText.gameObject.transform.localPosition;
         windowTitlePosition.x += 50f;
         _windowTitleText.gameObject.transform.localPosition = windowTitlePosition;
@@ -272,8 +281,7 @@ public class WindowDefaultController : WindowController
         wt.iconResourcePath = "WindowElements/BuyRepairerTabButtonIcon";
         tabList.Add(wt);
 
-        // The staff list hides the title instead of setting text; nothing in this class turns it
-        // back on.
+        // The staff list hides the title instead of setting text; the next build shows it again.
         _windowTitleText.gameObject.SetActive(false);
     }
 

@@ -177,6 +177,10 @@ public class WindowOrdersInfoController : WindowController
             {
                 workhopText.text = workshopState.WorkshopName;
             }
+            else
+            {
+                workhopText.text = string.Empty;
+            }
         }
         machineScrollController.Init(this, CreateTabContent(orderDescription.machineList.Keys.OfType<ItemDescription>().ToList<ItemDescription>()));
         emplScrollController.Init(this, CreateTabContent(orderDescription.manList.Keys.OfType<ItemDescription>().ToList<ItemDescription>()));

@@ -61,7 +61,7 @@ public class WindowTileIniterOrderListActive : WindowTileIniter {
 			rTrans.sizeDelta = sizeDelta;
 		}
 		// текст для больших экранов
-		if(!UIManager.IsBigScreen())
+		if(UIManager.IsBigScreen())
 			orderDescriptionText.fontSize = TEXT_SIZE_BIG_SCREEN;
 		// регистрируем callback в UI-кнопках
 		infoOrderButton.onClick.RemoveAllListeners();

@@ -64,7 +64,7 @@ public class WindowTileIniterOrderListAll : WindowTileIniter {
 		// недоступность станков, диадпазонов, материалов
 		UpdateValidIcons(orderDescription);
 		// текст для больших экранов
-		if(!UIManager.IsBigScreen()) {
+		if(UIManager.IsBigScreen()) {
 			custNameText.fontSize = TEXT_SIZE_BIG_SCREEN;
 			orderDescriptionText.fontSize = TEXT_SIZE_BIG_SCREEN;
 		}

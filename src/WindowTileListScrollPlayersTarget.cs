@@ -13,7 +13,7 @@ public class WindowTileListScrollPlayersTarget  : WindowTileListScroll
 				if (_a.PlayersLvl() != _b.PlayersLvl()) {
 					return (_a.PlayersLvl() > _b.PlayersLvl()) ? -1 : 1;
 				}
-				return (_a.Type > _b.Type) ? -1 : 1;
+				return (_a.Type > _b.Type) ? -1 : (_a.Type < _b.Type ? 1 : 0);
 			}
 			return (!_a.IsDone() && _b.IsDone()) ? -1 : 1;
 		});

@@ -174,6 +174,21 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+	public struct Scene
+	{
+		private readonly bool valid;
+
+		internal Scene(bool valid)
+		{
+			this.valid = valid;
+		}
+
+		public bool IsValid()
+		{
+			return valid;
+		}
+	}
+
 	public class SceneManager
 	{
 		// Progress rises to 0.9 over a few frames; the scene loads at the end of a frame once allowSceneActivation is set.

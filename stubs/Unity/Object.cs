@@ -131,6 +131,9 @@ namespace UnityEngine
 
 		public Transform transform { get { return (Transform)components[0]; } }
 
+		// The scene the object lives in; a prefab template's tree belongs to none.
+		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(!IsTemplate); } }
+
 		public bool activeSelf { get { return self; } }
 
 		public bool activeInHierarchy

@@ -311,6 +311,34 @@ public class GameLifeTests
 		TestGame.AssertNoExceptions();
 	}
 
+	[Fact]
+	public void WindowsOpenedAgainKeepTheirTitleInPlaceAndTheirButtonsUsable()
+	{
+		TestGame.Start();
+		TestGame.CloseMessages();
+		foreach (string button in new[] { "MachineListButton", "ResearchButton" })
+		{
+			TestGame.Run("click " + button);
+			Transform title = UnityEngine.Object.FindObjectsOfType<WindowDefaultController>().Single(x => x.gameObject.activeSelf)._windowTitleText.transform;
+			float x = title.localPosition.x;
+			TestGame.Run("click WindowDefault(Clone)/CloseButton");
+			TestGame.Run("click " + button);
+			Assert.Equal(x, title.localPosition.x);
+			TestGame.Run("click WindowDefault(Clone)/CloseButton");
+		}
+
+		// An earlier use left the hidden dialog's button locked: closing all windows and showing the dialog unlock it.
+		InfoActionDialogController dialog = InfoActionDialogController.Instance();
+		Assert.False(dialog.gameObject.activeSelf);
+		dialog.leftButton.interactable = false;
+		UIManager.CloseAllWindows();
+		Assert.True(dialog.leftButton.interactable);
+		dialog.leftButton.interactable = false;
+		dialog.ShowMessage("Сообщение");
+		Assert.True(dialog.leftButton.interactable);
+		TestGame.AssertNoExceptions();
+	}
+
 	// Hires the first worker of the staff shop, confirmed.
 	static void HireWorker()
 	{

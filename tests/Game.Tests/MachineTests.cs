@@ -16,6 +16,8 @@ public class MachineTests
 		TestGame.Run("click buyRUBButton");
 		Assert.Contains("OkCancelDialog/dialogText: Установка станка", TestGame.Screen());
 		Assert.Contains("Button OkCancelDialog/okButton sprite ", TestGame.Screen());
+		// The scene's arrows are hidden while the dialog is up; the arrow prefabs stay as they are.
+		Assert.True(Singleton.Instance.uiManager.prefabArrowRightUI.activeSelf);
 
 		TestGame.Run("click OkCancelDialog/okButton");
 

@@ -208,8 +208,11 @@ public class OrderTests
 		MachineState machine = PlaceMachineWithStaff();
 		OrderActiveState order = TakeOrder(machine, 1, 2);
 		TestGame.Run("click OrdersButton");
+		// This screen (1136 x 640) is not a big one: the tiles keep their own font size.
+		Assert.NotEqual(WindowTileIniterOrderListAll.TEXT_SIZE_BIG_SCREEN, TestGame.Find<WindowTileIniterOrderListAll>().custNameText.fontSize);
 		TestGame.Run("click TabButton(Clone) 2");
 		Assert.Contains("TileOrderListActive(Clone)/orderDescriptionText: Партия распределительных валов для автомобилей", TestGame.Screen());
+		Assert.NotEqual(WindowTileIniterOrderListActive.TEXT_SIZE_BIG_SCREEN, TestGame.Find<WindowTileIniterOrderListActive>().orderDescriptionText.fontSize);
 
 		TestGame.Run("click cancelOrderButton");
 		Assert.Contains("InfoActionDialog/messageText: Вы действительно хотите отменить данный заказ?", TestGame.Screen());
