@@ -65,20 +65,22 @@ public abstract class AbstractDataSaveManager
 	{
 		BinaryFormatter bf = AbstractDataSaveManager.ConstructBinaryFormatter();
 				
-		FileStream file = File.Open(FullDataFileName(), FileMode.Create, FileAccess.Write);
-		bf.Serialize(file, this);
-		file.Close();
+		using (FileStream file = File.Open(FullDataFileName(), FileMode.Create, FileAccess.Write))
+		{
+			bf.Serialize(file, this);
+		}
 	}
 	
 	public virtual void Load()
 	{
 		if (File.Exists(FullDataFileName())) 
 		{
+			FileStream file = null;
 			try
 			{
 				BinaryFormatter bf = AbstractDataSaveManager.ConstructBinaryFormatter();
 				
-				FileStream file = File.Open(FullDataFileName(), FileMode.Open);
+				file = File.Open(FullDataFileName(), FileMode.Open);
 				object od = bf.Deserialize(file);
 	
 				if (od != null)
@@ -96,6 +98,10 @@ public abstract class AbstractDataSaveManager
 			}
 			catch
 			{
+				if (file != null)
+				{
+					file.Close();
+				}
 				InfoActionDialogController.Instance().ShowDialog("Файл сохранений игры поврежден! Прогресс потерян.");
 			}
 		}

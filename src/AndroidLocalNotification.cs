@@ -81,7 +81,7 @@ internal class AndroidLocalNotification
 	}
 	public static void SendNotification(int _id, long _delay, string _title, string _message, Color32 _bgColor, bool _sound = true, bool _vibrate = true, bool _lights = true, string _bigIcon = "", NotificationExecuteMode _executeMode = NotificationExecuteMode.Inexact)
 	{
-		var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
+		using var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
 
 		if (androidNotifPluginObj != null)
 		{
@@ -112,7 +112,7 @@ internal class AndroidLocalNotification
 
 	public static void SendRepeatingNotification(int _id, long _delay, long _timeout, string _title, string _message, Color32 _bgColor, bool _sound = true, bool _vibrate = true, bool _lights = true, string _bigIcon = "")
 	{
-		var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
+		using var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
 
 		if (androidNotifPluginObj != null)
 		{
@@ -142,7 +142,7 @@ internal class AndroidLocalNotification
 
 	public static void CancelNotification(int _id)
 	{
-		var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
+		using var androidNotifPluginObj = new AndroidJavaClass(fullClassName);
 
 		if (androidNotifPluginObj != null)
 		{

@@ -38,21 +38,26 @@ public class FTPController : MonoBehaviour
         Uri UriFTPPath = new Uri (FTPHost + "/" + DateTime.Now.ToString().Replace ('/', '_').Replace (' ', '_').Replace (':', '-') + "_" + new FileInfo (filePath).Name);
         Debug.Log(UriFTPPath);
         webClient.Credentials = new NetworkCredential(FTPUserName, FTPPassword);
+        // The client is released once the upload has ended.
+        webClient.UploadDataCompleted += delegate { webClient.Dispose(); };
 
         try
         {
-            FileStream uploadFile = File.Open (filePath, FileMode.Open, FileAccess.Read);
-            byte[] uploadBuffer = new byte [uploadFile.Length];
-            uploadFile.Read (uploadBuffer, 0, uploadBuffer.Length);
-            // The whole file is read into the buffer before the asynchronous upload starts, so the
-            // stream can be closed while the upload runs.
-            webClient.UploadDataAsync(UriFTPPath, uploadBuffer);
-            uploadFile.Close();
+            using (FileStream uploadFile = File.Open (filePath, FileMode.Open, FileAccess.Read))
+            {
+                byte[] uploadBuffer = new byte [uploadFile.Length];
+                uploadFile.Read (uploadBuffer, 0, uploadBuffer.Length);
+                // The whole file is read into the buffer before the asynchronous upload starts, so
+                // the stream can be closed while the upload runs.
+                webClient.UploadDataAsync(UriFTPPath, uploadBuffer);
+            }
+            InfoActionDialogController.Instance().ShowDialog ("Отчет об ошибке отправлен");
         }
         catch
         {
+            webClient.Dispose();
+            InfoActionDialogController.Instance().ShowDialog ("Не удалось отправить отчет об ошибке");
         }
-        InfoActionDialogController.Instance().ShowDialog ("Отчет об ошибке отправлен");
     }
 
     // Метод создания и отправки файла

@@ -396,6 +396,7 @@ public class GameDataManager: AbstractDataSaveManager
 	
 	public void SaveBkp()
 	{
+		FileStream file = null;
 		try 
 		{
 			Debug.LogWarning("==============savebkp============== " + DateTime.Now + " " + DateTime.Now.Millisecond);
@@ -406,7 +407,7 @@ public class GameDataManager: AbstractDataSaveManager
 			}
 			saveDateTime = DateTime.Now;
 			BinaryFormatter bf = AbstractDataSaveManager.ConstructBinaryFormatter();
-			FileStream file = File.Open(FullDataFileNameBkp(), FileMode.Create, FileAccess.Write);
+			file = File.Open(FullDataFileNameBkp(), FileMode.Create, FileAccess.Write);
 			bf.Serialize(file, this);
 			file.Close();
 			
@@ -418,6 +419,10 @@ public class GameDataManager: AbstractDataSaveManager
 			try
 			{
 				Debug.LogError("GameDataMaager.SaveBkp() error");
+				if (file != null)
+				{
+					file.Close();
+				}
 				if (File.Exists(FullDataFileNameBkp())) 
 				{
 					File.Delete(FullDataFileNameBkp());

@@ -100,13 +100,13 @@ public class SettingController : MonoBehaviour {
 					quit = false;
 					//сохраняем данные
 					try { 
-						// Blocks other saves while this one runs. If SaveBkp throws, canSave stays
-						// false.
+						// Blocks other saves while this one runs, and lets them go again even if
+						// SaveBkp throws.
 						GameManager.canSave = false;
 						Singleton.Instance.gameDataManager.SaveBkp (); 
-						GameManager.canSave = true;
 					}
 					catch { Debug.LogError ("SettingController.QuitGame() Singleton.Instance.gameDataManager.SaveBkp();"); }
+					finally { GameManager.canSave = true; }
 					
 					// The second backup is attempted even if the first one failed.
 					try { Singleton.Instance.gameDataManager.SaveDubleBkp (); }

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : System.IDisposable
 	{
 		internal readonly string className;
 
@@ -16,6 +16,11 @@ namespace UnityEngine
 		{
 			string list = string.Join(", ", (args ?? new object[0]).Select(a => a is string ? "\"" + a + "\"" : (a == null ? "null" : a.ToString())));
 			Debug.Log("[Android] " + className + "." + methodName + "(" + list + ")");
+		}
+
+		// No native handle here to release.
+		public void Dispose()
+		{
 		}
 	}
 
