@@ -119,13 +119,17 @@ public class UIManager : MonoBehaviour
 
     /// <summary>
     /// Resources.FindObjectsOfTypeAll also returns inactive canvases, so buttons in hidden windows
-    /// are toggled too.
+    /// are toggled too; the prefabs' canvases, which belong to no scene, are left as they are.
     /// </summary>
     public static void SetActiveAllButtons(bool _active)
     {
         var ChildrenIn = Resources.FindObjectsOfTypeAll<Canvas>();
         for (int i = 0; i < ChildrenIn.Length; i++)
         {
+            if (!ChildrenIn[i].gameObject.scene.IsValid())
+            {
+                continue;
+            }
             var buttons = ChildrenIn[i].gameObject.GetComponentsInChildren<Button>(true);
             for (int j = 0; j < buttons.Length; j++)
             {
@@ -137,7 +141,7 @@ public class UIManager : MonoBehaviour
                 }
                 buttons[j].interactable = _active;
                 // Only the first Outline under each button is toggled here.
-                var outline = buttons[j].gameObject.GetComponentInChildren<Outline>();
+                var outline = buttons[j].gameObject.GetComponentInChildren<Outline>(true);
                 if (outline)
                 {
                     outline.enabled = _active;
