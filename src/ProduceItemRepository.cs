@@ -33,17 +33,17 @@ public class ProduceItemRepository : ItemRepository
                 case 1:
                     // The value in the file is halved. For example, 10 in the file gives a
                     // TimeOnCreate of 5.
-                    item.TimeOnCreate = (float.Parse(_values[i].Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture) / 2.0f) ;
+                    item.TimeOnCreate = (FloatValue(_values[i]) / 2.0f) ;
                     break;
                 case 2:
-                    // The file uses a dot as the decimal separator, whatever the device locale.
-                    item.weight = float.Parse(_values[i].Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+                    // FloatValue reads a dot as the decimal separator, whatever the device locale.
+                    item.weight = FloatValue(_values[i]);
                     break;
                 case 3:
-                    item.trashWeight = float.Parse(_values[i].Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+                    item.trashWeight = FloatValue(_values[i]);
                     break;
                 case 4:
-                    item.expPerOne = float.Parse(_values[i].Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+                    item.expPerOne = FloatValue(_values[i]);
                     break;
                 case 5:
                     item.description = _values[i].Replace("\"", string.Empty);
