@@ -81,7 +81,7 @@ public static class Scenes
 		List<GameObject> roots = new List<GameObject>();
 
 		// Start runs in creation order: the camera, the catalogues, UIManager and SoundManager come before
-		// GameManager, the panels that read the loaded game after it (scene.md (f)).
+		// GameManager, the panels that read the loaded game after it.
 		GameObject cameraGO = new GameObject("Main Camera");
 		cameraGO.tag = "MainCamera";
 		cameraGO.transform.position = new Vector3(0, 0, -10);
@@ -112,9 +112,9 @@ public static class Scenes
 		roots.Add(emplRepository);
 
 		GameObject machineRepository = new GameObject("MachineRepository");
-		MachineRepositoryIniter machines = machineRepository.AddComponent<MachineRepositoryIniter>();
+		MachineRepositoryIniter machineIniter = machineRepository.AddComponent<MachineRepositoryIniter>();
 		foreach (KeyValuePair<string, GameObject> machine in prefabs.machines)
-			typeof(MachineRepositoryIniter).GetField("Machine_" + machine.Key).SetValue(machines, machine.Value);
+			typeof(MachineRepositoryIniter).GetField("Machine_" + machine.Key).SetValue(machineIniter, machine.Value);
 		roots.Add(machineRepository);
 
 		GameObject uiManagerGO = new GameObject("UIManager");

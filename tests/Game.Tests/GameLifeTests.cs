@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// The game's life around the play: loading and saving, quitting, a new game, the settings, the
-/// feedback prompt, notifications, the camera, the workers' walk and the HUD (jobs 1-5, 22, 23, 25-27).
+/// feedback prompt, notifications, the camera, the workers' walk and the HUD.
 /// </summary>
 public class GameLifeTests
 {
@@ -139,9 +139,9 @@ public class GameLifeTests
 		TestGame.Run("click OtherSoundsButton");
 		Assert.False(sound.audioSourceBackTrack.enabled);
 		Assert.False(SettingManager.Instance.PlayOtherSounds);
-		SettingController shown = TestGame.Find<SettingController>();
-		Assert.Contains("BackTrackButton sprite " + shown.backTrackButtonSpriteDisable.name, TestGame.Screen());
-		Assert.Contains("OtherSoundsButton sprite " + shown.otherSoundsButtonSpriteDisable.name, TestGame.Screen());
+		SettingController settingBefore = TestGame.Find<SettingController>();
+		Assert.Contains("BackTrackButton sprite " + settingBefore.backTrackButtonSpriteDisable.name, TestGame.Screen());
+		Assert.Contains("OtherSoundsButton sprite " + settingBefore.otherSoundsButtonSpriteDisable.name, TestGame.Screen());
 
 		TestGame.Start(dataDir);
 		TestGame.Frames(40);
@@ -302,12 +302,12 @@ public class GameLifeTests
 		Assert.Contains("salaryInfoPanel/rubSalaryText: 200 ₽ в день", TestGame.Screen());
 
 		// A payment runs the balance down on the panel step by step.
-		MoneyPanelController money = MoneyPanelController.Instance;
-		float shown = money.RubValue;
+		MoneyPanelController moneyPanel = MoneyPanelController.Instance;
+		float shown = moneyPanel.RubValue;
 		player.CommitBuyTrans(Singleton.Currency.RUB, -100000f);
 		TestGame.Frames(30);
-		Assert.InRange(money.RubValue, player.MoneyRUB + 1f, shown - 1f);
-		Assert.Contains("MoneyPanel/rubValueText: " + Singleton.Float2StrInt(money.RubValue), TestGame.Screen());
+		Assert.InRange(moneyPanel.RubValue, player.MoneyRUB + 1f, shown - 1f);
+		Assert.Contains("MoneyPanel/rubValueText: " + Singleton.Float2StrInt(moneyPanel.RubValue), TestGame.Screen());
 		TestGame.AssertNoExceptions();
 	}
 

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Machines: buy and place, the machine window, the store window (jobs 6, 7 and 8).</summary>
+/// <summary>Machines: buy and place, the machine window, the store window.</summary>
 public class MachineTests
 {
 	private const float StartMoney = 1999888f;

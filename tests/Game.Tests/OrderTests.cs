@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
-/// <summary>Materials and orders: buy materials, take an order, produce and collect, cancel (jobs 11, 12 and 13).</summary>
+/// <summary>Materials and orders: buy materials, take an order, produce and collect, cancel.</summary>
 public class OrderTests
 {
 	private const string OrderInfoMaterial = "OrderInfoWindow/materialScrollPlace/scrollContent/TileOrderInfoItem(Clone)";

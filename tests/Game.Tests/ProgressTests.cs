@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Levels, goals and the tutorial, the player status, the daily reward, the special offer (jobs 17-19).</summary>
+/// <summary>Levels, goals and the tutorial, the player status, the daily reward, the special offer.</summary>
 public class ProgressTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Research, the paid (gold) services and the workshops (jobs 14, 15 and 16).</summary>
+/// <summary>Research, the paid (gold) services and the workshops.</summary>
 public class ResearchServiceWorkshopTests
 {
 	const string ServiceBuy = "MainEngineerMessageWindow/PayableServiceInfoPanel/buyGoldButton";

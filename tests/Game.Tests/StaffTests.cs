@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Staff: hiring, the staff list, the daily salary and repairs (jobs 9, 10 and 26).</summary>
+/// <summary>Staff: hiring, the staff list, the daily salary and repairs.</summary>
 public class StaffTests
 {
 	// Frames of 40 simulated seconds: enough for a man to walk between the door and a machine (1.5 tiles a second).

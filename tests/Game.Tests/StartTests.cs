@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start: the main scene, a new game, the save and its coming back (jobs 1 and 2).</summary>
+/// <summary>The start: the main scene, a new game, the save and its coming back.</summary>
 public class StartTests
 {
 	[Fact]

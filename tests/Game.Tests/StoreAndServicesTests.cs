@@ -14,7 +14,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The donate store, rewarded adverts, the purchase report, the FTP report and analytics (jobs 20, 21, 24).</summary>
+/// <summary>The donate store, rewarded adverts, the purchase report, the FTP report and analytics.</summary>
 public class StoreAndServicesTests
 {
 	[Fact]
@@ -223,7 +223,6 @@ public class StoreAndServicesTests
 		TestGame.AssertNoExceptions();
 	}
 
-	// Frames, one at a time, until the condition holds (the web request runs on the real clock).
 	// The donate window opened, the store connected by the test's own call, then the product's buy button pressed.
 	private static void ConnectAndBuy(string _button)
 	{
@@ -239,6 +238,7 @@ public class StoreAndServicesTests
 		return (IDictionary)typeof(InfoPanelController).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_panel);
 	}
 
+	// Frames, one at a time, until the condition holds (the web request runs on the real clock).
 	private static void FramesUntil(Func<bool> _condition)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
