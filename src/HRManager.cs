@@ -6,9 +6,7 @@ using System.Linq;
 public class HRManager
 {
 	/// <summary>
-	/// ENGINEER_MACHINE_SERVICE is the number of machines one engineer can serve. CalcNeedEngineers
-	/// divides by a literal 3 instead of this constant, so if the constant changes those 3s must
-	/// change with it.
+	/// ENGINEER_MACHINE_SERVICE is the number of machines one engineer can serve.
 	/// </summary>
 	public const int ENGINEER_MACHINE_SERVICE = 3; // Количество станков, которое может обслужить Инженер
     /// <summary>
@@ -94,8 +92,7 @@ public class HRManager
 			if (_manDescription.ManType == ManState.ManType.Engineer) {
 				while (iManState.maintainedMachineCount < ENGINEER_MACHINE_SERVICE) 
 				{
-					var findMachine = FindMachine4NewMan (iManState, _manDescription);
-					if (!findMachine)
+					if (!FindMachine4NewMan (iManState, _manDescription))
 						break;
 				}
 			}
@@ -166,7 +163,7 @@ public class HRManager
 
     /// <summary>
     /// Machines are counted per required worker level, and levels are visited in ascending order.
-    /// Each level needs ceil(n/3) engineers. If the previous level left a remainder and the free
+    /// Each level needs ceil(n/ENGINEER_MACHINE_SERVICE) engineers. If the previous level left a remainder and the free
     /// slots in this level's last group are at least that remainder, one engineer is saved, and
     /// the merged group's machines are the remainder carried to the next level.
     /// Example: counts {1:4, 2:2} give 2, then a remainder of 1; the next level's 2 leaves 1 free
@@ -178,37 +175,37 @@ public class HRManager
         foreach (var curWorkshop in Singleton.Instance.gameDataManager.workshopList)
         {
             int needCount = 0;
-            SortedDictionary<int, int> lvlWorkerMachineCountByType = new SortedDictionary<int, int>();
+            SortedDictionary<int, int> machineCountByWorkersLvl = new SortedDictionary<int, int>();
 			foreach (var curMachineState in curWorkshop.machinesInsideList)
             {
                 int curCount = 0;
-                if (lvlWorkerMachineCountByType.ContainsKey(curMachineState.MachineDescription.workersLvl))
+                if (machineCountByWorkersLvl.ContainsKey(curMachineState.MachineDescription.workersLvl))
                 {
-                    curCount = lvlWorkerMachineCountByType[curMachineState.MachineDescription.workersLvl];
+                    curCount = machineCountByWorkersLvl[curMachineState.MachineDescription.workersLvl];
                 }
                 curCount += 1;
 
-                if (lvlWorkerMachineCountByType.ContainsKey(curMachineState.MachineDescription.workersLvl))
+                if (machineCountByWorkersLvl.ContainsKey(curMachineState.MachineDescription.workersLvl))
                 {
-                    lvlWorkerMachineCountByType[curMachineState.MachineDescription.workersLvl] = curCount;
+                    machineCountByWorkersLvl[curMachineState.MachineDescription.workersLvl] = curCount;
                 }
                 else
                 {
-                    lvlWorkerMachineCountByType.Add(curMachineState.MachineDescription.workersLvl, curCount);
+                    machineCountByWorkersLvl.Add(curMachineState.MachineDescription.workersLvl, curCount);
                 }
             }
 
             //сложный алгоритм вычисления кол-ва инженеров
             int countFree = 0;
-            foreach (var curValue in lvlWorkerMachineCountByType.Values)
+            foreach (var curValue in machineCountByWorkersLvl.Values)
             {
                 int merged = 0;
                 if (countFree > 0)
                 {
-                    int ost = curValue % 3;
+                    int ost = curValue % ENGINEER_MACHINE_SERVICE;
                     if (ost > 0)
                     {
-                        ost = 3 - ost;
+                        ost = ENGINEER_MACHINE_SERVICE - ost;
 						if (ost >= countFree)
 						{
 							needCount -= 1;
@@ -216,8 +213,8 @@ public class HRManager
 						}
                     }
                 }
-                needCount += Mathf.CeilToInt(curValue / 3f);
-                countFree = (curValue + merged) % 3;
+                needCount += Mathf.CeilToInt(curValue / (float)ENGINEER_MACHINE_SERVICE);
+                countFree = (curValue + merged) % ENGINEER_MACHINE_SERVICE;
             }
 
 			countEngineers += needCount;

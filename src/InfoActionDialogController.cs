@@ -22,7 +22,7 @@ public class InfoActionDialogController : WindowController
 	public Text sliderText;
 
 	/// <summary>
-	/// Unused by the shown code.
+	/// Unused.
 	/// </summary>
 	private static UnityAction nn;
 

@@ -59,8 +59,8 @@ public class IsoObject : MonoBehaviour {
         // Order is (lenY - y) * 1000 + (lenX - x) * 10 + 1, so lower y and then lower x draw on
         // top. Example: lenY 21, lenX 25 and position (3, 4) give 17221. Y dominates only while
         // the x range stays under 100. Results below 1 are raised to 1.
-        int _result = (Singleton.Instance.workshop.GetLenY() - (int)_pos.y) * 1000 + (Singleton.Instance.workshop.GetLenX() - (int)_pos.x) * 10 + 1;
-        _gameObject.GetComponent<SpriteRenderer>().sortingOrder = _result;
+        int _sortOrder = (Singleton.Instance.workshop.GetLenY() - (int)_pos.y) * 1000 + (Singleton.Instance.workshop.GetLenX() - (int)_pos.x) * 10 + 1;
+        _gameObject.GetComponent<SpriteRenderer>().sortingOrder = _sortOrder;
         if (_gameObject.GetComponent<SpriteRenderer>().sortingOrder < SORTORDER_DEFAULT) _gameObject.GetComponent<SpriteRenderer>().sortingOrder = SORTORDER_DEFAULT;
     }
     /// <summary>

@@ -5,8 +5,8 @@ public class IsoWorld
     #region consts
     public const float ISO_Y_FACTOR = 0.6f;
     public const float ISO_FACTOR_DEFAULT = 2.834f;
-    public const float XRad = -37;
-    public const float YRad = 45;
+    public const float XDeg = -37;
+    public const float YDeg = 45;
     public const int SMALL_TITLE_WIDTH = 50;
     public const int SMALL_TITLE_HEIGHT = 30;
     #endregion consts

@@ -154,8 +154,7 @@ public abstract class ItemDescription : IUIWindowTile
 	}
 
 	public virtual float ProfitGoldPerDay() {
-		float profit = profitGoldPerDay;
-		return profit;
+		return profitGoldPerDay;
 	}
 
 	public virtual int CountItemAivailable() {

@@ -29,7 +29,7 @@ public class ItemRepository {
 				// Fields are split on ';' with no handling of quoted delimiters; quotes are
 				// stripped later per value.
 				string[] values = line.Split(CSV_DELIMITER);
-				CreateItemFromFileLine((values));
+				CreateItemFromFileLine(values);
 			}
 		}
 		catch {
@@ -78,8 +78,7 @@ public class ItemRepository {
 	public bool BoolValue(String _value) {
 		// Any positive integer is true; zero and negative values are false, and non-numeric text
 		// throws.
-		int i = IntValue (_value);
-		return i > 0;
+		return IntValue (_value) > 0;
 	}
 
 	/// <summary>

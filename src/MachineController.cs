@@ -726,7 +726,7 @@ public class MachineController : IsoObject {
     /// </summary>
     protected int GetCurrentAnimation()
     {
-        int retVal = 0;
+        int retVal = (int)ActionState.Idle;
         if (MachineState.CurStatus == MachineState.Status.Work)
         {
             ManState workerMan = this.MachineState.GetEmplState(ManState.ManType.Worker);
@@ -734,17 +734,17 @@ public class MachineController : IsoObject {
             {
                 if (workerMan.actionState == (int)WorkerController.ActionState.Work)	
                 {
-                    retVal = 1;
+                    retVal = (int)ActionState.Work;
                 }
             }
         }
         else if (MachineState.CurStatus == MachineState.Status.Broke)
         {
-            retVal = 2;
+            retVal = (int)ActionState.Broken;
         }
         else if (MachineState.CurStatus == MachineState.Status.FullDegradation)
         {
-            retVal = 3;
+            retVal = (int)ActionState.FullDegradation;
         }
 
         return retVal;

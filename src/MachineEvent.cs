@@ -38,16 +38,12 @@ public class MachineEvent{
 	/// </summary>
 	public static MachineEvent New(MachineState.Status _machineStatus, MachineState _machineState)
 	{
-		MachineEvent result = new MachineEvent(_machineStatus, _machineState, _machineState);
-
-		return result;
+		return new MachineEvent(_machineStatus, _machineState, _machineState);
 	}
 
 	public static MachineEvent New(MachineState.Status _machineStatus, MachineState _machineState, SceneObjectState _eventState)
 	{
-		MachineEvent result = new MachineEvent(_machineStatus, _machineState, _eventState);
-		
-		return result;
+		return new MachineEvent(_machineStatus, _machineState, _eventState);
 	}
 
 	/// <summary>

@@ -479,8 +479,6 @@ public class MachineItemRepository : ItemRepository {
     /// </summary>
     public MachineDescription FindMachine(string _machineId, bool _showError = true)
     {
-        MachineDescription machine = (MachineDescription)Find(_machineId, _showError);
-
-        return machine;
+        return (MachineDescription)Find(_machineId, _showError);
     }
 }

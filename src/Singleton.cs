@@ -122,7 +122,7 @@ public class Singleton
 		}
 		if (isoWorld == null)
 		{
-			isoWorld = new IsoWorld(IsoWorld.XRad, IsoWorld.YRad, 0);
+			isoWorld = new IsoWorld(IsoWorld.XDeg, IsoWorld.YDeg, 0);
 		}
 	}
 
