@@ -231,8 +231,7 @@ public class OrderItemRepository : ItemRepository
 
     public OrderDescription FindOrder(string _orderId, bool _showError = true)
     {
-        OrderDescription item = (OrderDescription)this.Find(_orderId, _showError);
-        return item;
+        return (OrderDescription)this.Find(_orderId, _showError);
     }
 
 	public enum OrderElement

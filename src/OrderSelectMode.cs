@@ -81,7 +81,7 @@ public class OrderSelectMode {
 			UIManager.CloseAllWindows();
 			// вывод сообщения о том что необходимо выбрать станки
 			OkCancelGlobalDialogController.Instance().ShowDialog(null,
-				new UnityAction(this.Cancel), 
+				this.Cancel, 
 				"Выберите станки для выполнения заказа",
 				false,
 				true);
@@ -118,9 +118,9 @@ public class OrderSelectMode {
 				null,
 				null,
 				false,
-				"#FFFFFFFF",
-				"#FFFFFFFF",
-				"Сообщение");
+				InfoActionDialogController.COLOR_WHITE_STRING,
+				InfoActionDialogController.COLOR_WHITE_STRING,
+				InfoActionDialogController.DEFAULT_TITLE_TXT);
 		} else {
 			SoundManager.Instance().PlayChoiseMachine2Order();
 		}

@@ -55,10 +55,9 @@ public class PathFinder {
 		if (astar.FindPath(grid)) {
 			// цикл, проходящий по всем квадратикам, из которых состоит дорога:
 			for (int i = astar.GetPath().Count - 1; i >= 0; --i) {
-				Node node1 = (Node)astar.GetPath()[i];
-				Vector2 temp = new Vector2(node1.x, node1.y);
+				Node node = (Node)astar.GetPath()[i];
 				// добавление квадратика в путь:
-				path.Add(temp);
+				path.Add(new Vector2(node.x, node.y));
 			}
 		}
 		// возвращаем кратчайший путь, найденный,  используя алгоритм

@@ -287,7 +287,7 @@ public class PayableServiceItemDescription : ItemDescription
         // Already built: nothing is charged and only a message is shown.
         if (_workshopState.isConstructed)
         {
-            InfoActionDialogController.Instance().ShowDialog("Цех уже построен!", "Ок", string.Empty, null, null, false, "#FFFFFFFF", "#FFFFFFFF", "Сообщение");
+            InfoActionDialogController.Instance().ShowDialog("Цех уже построен!", InfoActionDialogController.LEFT_BUTTON_OK_TXT, string.Empty, null, null, false, InfoActionDialogController.COLOR_WHITE_STRING, InfoActionDialogController.COLOR_WHITE_STRING, InfoActionDialogController.DEFAULT_TITLE_TXT);
         }
         else
         {

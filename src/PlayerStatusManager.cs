@@ -234,13 +234,13 @@ public class PlayerStatusManager
 		try
 		{
 			int startLvl = GetStartLvlOfStatus(this.CurrentStatus);
-			int finIfcLvl = GetStartLvlOfStatus(GetNextStatus()) - 1;
+			int lastLvl = GetStartLvlOfStatus(GetNextStatus()) - 1;
 			// Level 0 has no level-up cost to sum, so counting starts at level 1.
 			if (startLvl <= 0)
 			{
 				startLvl = 1;
 			}
-			for (int i = startLvl; i <= finIfcLvl; i++)
+			for (int i = startLvl; i <= lastLvl; i++)
 			{
 				result += Singleton.Instance.gameDataManager.playerState.GetExp4LvlUp(i);
 			}
@@ -262,12 +262,12 @@ public class PlayerStatusManager
 		try
 		{
 			int startLvl = GetStartLvlOfStatus(this.CurrentStatus);
-			int finIfcLvl = Singleton.Instance.gameDataManager.playerState.Lvl - 1;
+			int lastLvl = Singleton.Instance.gameDataManager.playerState.Lvl - 1;
 			if (startLvl <= 0)
 			{
 				startLvl = 1;
 			}
-			for (int i = startLvl; i <= finIfcLvl; i++)
+			for (int i = startLvl; i <= lastLvl; i++)
 			{
 				result += Singleton.Instance.gameDataManager.playerState.GetExp4LvlUp(i);
 			}
@@ -308,7 +308,7 @@ public class PlayerStatusManager
 	public float GetProgressFillAmount()
 	{
 		float maxExpNextStatus = CalcExp4NextStatus();
-		return  (maxExpNextStatus != 0) ? ((float)CalcObtainedExp4NextStatus()) / maxExpNextStatus : 0;
+		return  (maxExpNextStatus != 0) ? CalcObtainedExp4NextStatus() / maxExpNextStatus : 0;
 	}
 
 	/// <summary>

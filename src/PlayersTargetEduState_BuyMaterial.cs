@@ -36,7 +36,7 @@ public class PlayersTargetEduState_BuyMaterial : PlayersTargetEduState {
 				) ) {
 					curQty += materialStoreCellState.qty;
 				}
-				noLess = curQty >= ( float )needQty;
+				noLess = curQty >= needQty;
 
 				// One shortfall fails the whole check, so later materials are skipped.
 				if ( ! noLess ) break;

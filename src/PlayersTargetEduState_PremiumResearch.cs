@@ -63,11 +63,11 @@ public class PlayersTargetEduState_PremiumResearch : PlayersTargetEduState {
 			case TargetStatus.Active: {
 	
 				// стрелка у кнопки Исследования
-				UIArrowController shopButtonArrowUIController = Singleton.Instance.uiManager.researchButton.GetComponentInChildren<UIArrowController>();
-				if ( ! shopButtonArrowUIController ) {
-					shopButtonArrowUIController = UIArrowController.CreateArrow( Singleton.Instance.uiManager.researchButton, Singleton.Instance.uiManager.prefabArrowRightUI );
+				UIArrowController researchButtonArrowUIController = Singleton.Instance.uiManager.researchButton.GetComponentInChildren<UIArrowController>();
+				if ( ! researchButtonArrowUIController ) {
+					researchButtonArrowUIController = UIArrowController.CreateArrow( Singleton.Instance.uiManager.researchButton, Singleton.Instance.uiManager.prefabArrowRightUI );
 				}
-				shopButtonArrowUIController.gameObject.SetActive( true );
+				researchButtonArrowUIController.gameObject.SetActive( true );
 
 				// подсвечиваем закладку у исследований
 				foreach ( TabButtonIniter tabButtonIniter in Resources.FindObjectsOfTypeAll<TabButtonIniter>() ) {

@@ -51,12 +51,12 @@ public class PlayersTargetEduState_TakeOrder : PlayersTargetEduState {
 			case TargetStatus.Active: {
 	
 				// стрелка у кнопки Заказы
-				UIArrowController shopButtonArrowUIController = Singleton.Instance.uiManager.ordersButton.GetComponentInChildren<UIArrowController>();
-				if ( ! shopButtonArrowUIController ) {
+				UIArrowController ordersButtonArrowUIController = Singleton.Instance.uiManager.ordersButton.GetComponentInChildren<UIArrowController>();
+				if ( ! ordersButtonArrowUIController ) {
 					// The orders button uses the left-pointing arrow, unlike the other steps.
-					shopButtonArrowUIController = UIArrowController.CreateArrow( Singleton.Instance.uiManager.ordersButton, Singleton.Instance.uiManager.prefabArrowLeftUI );
+					ordersButtonArrowUIController = UIArrowController.CreateArrow( Singleton.Instance.uiManager.ordersButton, Singleton.Instance.uiManager.prefabArrowLeftUI );
 				}
-				shopButtonArrowUIController.gameObject.SetActive( true );
+				ordersButtonArrowUIController.gameObject.SetActive( true );
 				
 				// подсвечиваем Принять заказ
 				ColorBlink.Activate4Object( Singleton.Instance.uiManager.takeOrderButton, true );

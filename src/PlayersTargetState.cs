@@ -178,11 +178,7 @@ public abstract class PlayersTargetState : SceneObjectState, IUIWindowTile
     /// </summary>
     public virtual bool ShowInList()
     {
-        bool result = false;
-
-        result =  Status == TargetStatus.Done || Status == TargetStatus.Active;
-
-        return result;
+        return Status == TargetStatus.Done || Status == TargetStatus.Active;
     }
 
     public override string SceneObjectIdPrefix()
@@ -648,17 +644,17 @@ public abstract class PlayersTargetState : SceneObjectState, IUIWindowTile
             // matches nothing.
             int minLvl = int.MaxValue;
 
-            List<PlayersTargetState> l = Singleton.Instance.gameDataManager.playersTargetList.FindAll(x => x.CanBeActivatedEarly());
+            List<PlayersTargetState> targetList = Singleton.Instance.gameDataManager.playersTargetList.FindAll(x => x.CanBeActivatedEarly());
 
-            foreach(PlayersTargetState pts in l)
+            foreach(PlayersTargetState pts in targetList)
             {
                 if (pts.PlayersLvl() < minLvl)
                     minLvl = pts.PlayersLvl();
             }
 
-            l = Singleton.Instance.gameDataManager.playersTargetList.FindAll(x => x.PlayersLvl() == minLvl && x.CanBeActivatedEarly());
+            targetList = Singleton.Instance.gameDataManager.playersTargetList.FindAll(x => x.PlayersLvl() == minLvl && x.CanBeActivatedEarly());
 
-            foreach (PlayersTargetState pts in l)
+            foreach (PlayersTargetState pts in targetList)
             {
                 // Passing false stops a goal that completes during activation from calling back
                 // into this method.
@@ -871,8 +867,7 @@ public abstract class PlayersTargetState : SceneObjectState, IUIWindowTile
 
     public UnityEngine.GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = ItemDescription.ItemPrefabType.Default)
     {
-       UnityEngine.GameObject result = Singleton.Instance.uiManager.prefabWindowTilePlayersTarget;
-        return result;
+        return Singleton.Instance.uiManager.prefabWindowTilePlayersTarget;
 
     }
 

@@ -18,28 +18,28 @@ public class PlayersTargetState_BuyKSHAndPSHMachines : PlayersTargetStateLvl
 
 	public override bool ValidateDone()
 	{
-		bool isFind1 = false;
-		bool isFind2 = false;
+		bool isFindKSH = false;
+		bool isFindPSH = false;
 		// The flags are OR-accumulated, so a machine found in an earlier workshop stays counted.
 		// The loop stops early once both types are found.
 		foreach(WorkshopState ws in Singleton.Instance.gameDataManager.workshopList)
 		{
-			isFind1 = isFind1 || ws.machinesInsideList.Exists(x=>x.typeOfMachine == MachineDescription.TypeOfMachine.KSH1432);
-			isFind2 = isFind2 || ws.machinesInsideList.Exists(x=>x.typeOfMachine == MachineDescription.TypeOfMachine.PSH7140);
-			if(isFind1 && isFind2)
+			isFindKSH = isFindKSH || ws.machinesInsideList.Exists(x=>x.typeOfMachine == MachineDescription.TypeOfMachine.KSH1432);
+			isFindPSH = isFindPSH || ws.machinesInsideList.Exists(x=>x.typeOfMachine == MachineDescription.TypeOfMachine.PSH7140);
+			if(isFindKSH && isFindPSH)
 			{
 				break;
 			}
 		}
 		// The store is searched only when a type is still missing. Store entries with a null
 		// machineState are skipped.
-		if(!isFind1 || !isFind2)
+		if(!isFindKSH || !isFindPSH)
 		{
-			isFind1 = isFind1 || Singleton.Instance.gameDataManager.machineStoreList.Exists(x=>x.machineState != null && x.machineState.typeOfMachine == MachineDescription.TypeOfMachine.KSH1432);
-			isFind2 = isFind2 || Singleton.Instance.gameDataManager.machineStoreList.Exists(x=>x.machineState != null && x.machineState.typeOfMachine == MachineDescription.TypeOfMachine.PSH7140);
+			isFindKSH = isFindKSH || Singleton.Instance.gameDataManager.machineStoreList.Exists(x=>x.machineState != null && x.machineState.typeOfMachine == MachineDescription.TypeOfMachine.KSH1432);
+			isFindPSH = isFindPSH || Singleton.Instance.gameDataManager.machineStoreList.Exists(x=>x.machineState != null && x.machineState.typeOfMachine == MachineDescription.TypeOfMachine.PSH7140);
 		}
 
-		return (isFind1 && isFind2);
+		return (isFindKSH && isFindPSH);
 	}
 	public override string CompleteTxt()
 	{

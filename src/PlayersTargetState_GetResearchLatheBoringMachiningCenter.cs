@@ -35,8 +35,7 @@ public class PlayersTargetState_GetResearchLatheBoringMachiningCenter : PlayersT
     /// </summary>
     public override bool ValidateDone()
     {
-        ResearchState _result = Singleton.Instance.gameDataManager.researchList.Find(x => x.ResearchType == ResearchDescription.ResearchType.LatheBoringMachiningCenter);
-        return _result.CurrentStatus == ResearchState.Status.Finished;
+        return Singleton.Instance.gameDataManager.researchList.Find(x => x.ResearchType == ResearchDescription.ResearchType.LatheBoringMachiningCenter).CurrentStatus == ResearchState.Status.Finished;
     }
     public override string CompleteTxt()
     {

@@ -49,9 +49,9 @@ public class PreloadIniter : MonoBehaviour {
 	public void InitAndroidDragThreshold() {
 		//для всех сцен уже есть объект EventSystem, поэтому берем его.
 		
-		EventSystem[] objs = Resources.FindObjectsOfTypeAll<EventSystem>();
-		if (objs.Length > 0) {
-			EventSystem eventSystem = objs[0];
+		EventSystem[] eventSystems = Resources.FindObjectsOfTypeAll<EventSystem>();
+		if (eventSystems.Length > 0) {
+			EventSystem eventSystem = eventSystems[0];
 			if (eventSystem) {
 				// 300dpi - это по наитию. Что у все телефонов с 300dpi и больше хороший процессор, и можно устанавливать высокий pixelDragThreshold.
 				if (Screen.dpi > HIGH_DPI) {

@@ -16,7 +16,7 @@ public class ProduceItemRepository : ItemRepository
 
     public override string GetReposFileName()
     {
-        return "Produce/" + REPOSITORY_FILE_NAME;
+        return ProduceDescription.RESOURCES_PATH_PRODUCE + REPOSITORY_FILE_NAME;
     }
 
     /// <summary>

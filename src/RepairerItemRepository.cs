@@ -24,7 +24,7 @@ public class RepairerItemRepository : ItemRepository {
         ManDescription item = new ManDescription(_repairer0, ManState.ManType.Repairer, 0);
         item.tileTxt = "ПТУшник";
         item.priceRUB = 300f;
-        item.playerLvl = 0;
+        item.playerLvl = PLAYER_LVL_REPAIRER_0;
         item.expUp = 10;
         item.efficiency = 0.7f;
         item.lvlUpExp = 5000;
@@ -55,8 +55,7 @@ public class RepairerItemRepository : ItemRepository {
         item.tileTxt = "Наемник из Германии";
         item.priceGold = 5f;
         item.playerLvl = PLAYER_LVL_REPAIRER_3;
-        // expUp here reuses the value of LVL_FOR_LONG_REPAIR, which is 25.
-        item.expUp = LVL_FOR_LONG_REPAIR;
+        item.expUp = 25;
         item.efficiency = 1.5f;
         item.lvlUpExp = 25000;
         item.salaryCurrency = Singleton.Currency.Gold;

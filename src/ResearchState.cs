@@ -112,8 +112,8 @@ public class ResearchState : SceneObjectState, IUIWindowTile {
 			}
 		}
 		if (_updateWindowTile && UnityEngine.Object.FindObjectOfType<MEMessageResearchController>()) {
-			foreach (MEMessageResearchController researchTile in UnityEngine.Object.FindObjectsOfType<MEMessageResearchController>().ToList().FindAll((x) => x.ResearchState == this)) {
-				researchTile.InitViewByState();
+			foreach (MEMessageResearchController researchMessage in UnityEngine.Object.FindObjectsOfType<MEMessageResearchController>().ToList().FindAll((x) => x.ResearchState == this)) {
+				researchMessage.InitViewByState();
 			}
 		}
 	}

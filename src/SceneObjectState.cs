@@ -166,7 +166,7 @@ public abstract class SceneObjectState {
 			_deltaTime = 0;
 		}
 		
-		processedTime += ( float )_deltaTime;
+		processedTime += _deltaTime;
 	}
 
 	public void IncProcessedTime( bool _update = true ) {

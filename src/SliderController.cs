@@ -13,10 +13,10 @@ public class SliderController : MonoBehaviour
 		sliderText.text = string.Format("{0}/{1}", slider.value, slider.maxValue);
 	}
 
-	public void SliderButtonDown(int _parm)
+	public void SliderButtonDown(int _step)
 	{
-		// _parm is a step such as +1 or -1; Slider clamps the result to its min and max.
-		slider.value += _parm;
+		// _step is a step such as +1 or -1; Slider clamps the result to its min and max.
+		slider.value += _step;
 	}
 
 

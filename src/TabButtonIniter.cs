@@ -51,13 +51,13 @@ public class TabButtonIniter : MonoBehaviour {
 	}
 
 	public bool IsEngineerShopTab() {
-		return tabId == "ENGINEERS_TABID";
+		return tabId == WindowTab.ENGINEERS_TABID;
 	}
 	public bool IsMaterialShopTab() {
-		return tabId == "MATERIALSSHOP_TABID";
+		return tabId == WindowTab.MATERIALSHOP_TABID;
 	}
 	public bool IsPremiumResearchTab() {
-		return tabId == "PREMIUM_RESEARCH_TABID";
+		return tabId == WindowTab.PREMIUM_RESEARCH_TABID;
 	}
 
 	public void ActivateArrow(bool _value) {

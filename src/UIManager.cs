@@ -123,14 +123,14 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public static void SetActiveAllButtons(bool _active)
     {
-        var ChildrenIn = Resources.FindObjectsOfTypeAll<Canvas>();
-        for (int i = 0; i < ChildrenIn.Length; i++)
+        var canvases = Resources.FindObjectsOfTypeAll<Canvas>();
+        for (int i = 0; i < canvases.Length; i++)
         {
-            if (!ChildrenIn[i].gameObject.scene.IsValid())
+            if (!canvases[i].gameObject.scene.IsValid())
             {
                 continue;
             }
-            var buttons = ChildrenIn[i].gameObject.GetComponentsInChildren<Button>(true);
+            var buttons = canvases[i].gameObject.GetComponentsInChildren<Button>(true);
             for (int j = 0; j < buttons.Length; j++)
             {
                 // Purchase buttons keep their state so they are never locked by this global
@@ -165,10 +165,10 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public static void SetActiveAllColliders(bool _active)
     {
-        var objAll = Resources.FindObjectsOfTypeAll<PolygonCollider2D>();
-        for (int i = 0; i < objAll.Length; i++)
+        var colliders = Resources.FindObjectsOfTypeAll<PolygonCollider2D>();
+        for (int i = 0; i < colliders.Length; i++)
         {
-            objAll[i].enabled = _active;
+            colliders[i].enabled = _active;
         }
     }
 
@@ -301,9 +301,9 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public ChildSceneItem CreateChildSceneItem(GameObject _parent, GameObject _object, Vector2 _posOffset)
+    public ChildSceneItem CreateChildSceneItem(GameObject _parent, GameObject _prefab, Vector2 _posOffset)
     {
-        var sceneChildItemGO = Singleton.Instance.gameManager.InstantiateSceneObject(_object);
+        var sceneChildItemGO = Singleton.Instance.gameManager.InstantiateSceneObject(_prefab);
         var sceneChildItem = sceneChildItemGO.GetComponent<ChildSceneItem>();
         sceneChildItem.Init(_parent, _posOffset);
         return sceneChildItem;
@@ -322,8 +322,8 @@ public class UIManager : MonoBehaviour
 
     public static void UpdateEmplInfoContentPanelControllers()
     {
-        var emplInfoContentController = FindObjectsOfType<EmplInfoContentPanelController>();
-        foreach (var emplInfoContentPanelController in emplInfoContentController)
+        var emplInfoContentPanelControllerList = FindObjectsOfType<EmplInfoContentPanelController>();
+        foreach (var emplInfoContentPanelController in emplInfoContentPanelControllerList)
         {
             emplInfoContentPanelController.UpdateInfo();
         }

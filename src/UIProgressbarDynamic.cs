@@ -59,23 +59,23 @@ public class UIProgressbarDynamic : MonoBehaviour
     /// </summary>
     protected virtual ProgressLvl CalcProgressLvl(float _value)
     {
-        ProgressLvl value1 = ProgressLvl.None;
+        ProgressLvl progressLvl = ProgressLvl.None;
         if (_value > secondLimitValue)
         {
             if (_value > thirdLimitValue)
             {
-                value1 = ProgressLvl.Third;
+                progressLvl = ProgressLvl.Third;
             }
             else
             {
-                value1 = ProgressLvl.Second;
+                progressLvl = ProgressLvl.Second;
             }
         }
         else
         {
-            value1 = ProgressLvl.First;
+            progressLvl = ProgressLvl.First;
         }
-        return value1;
+        return progressLvl;
     }
 
     public Sprite GetProgressBackgroundSpriteByLvl(ProgressLvl _lvl)

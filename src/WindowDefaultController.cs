@@ -136,7 +136,7 @@ public class WindowDefaultController : WindowController
         WindowTab wt;
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentWorkshopGoToList());
-        wt.iconResourcePath = "WindowElements/BuyWorkshopTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_WORKSHOP_TAB;
         tabList.Add(wt);
 
         _windowTitleText.text = "Переход по цехам";
@@ -152,17 +152,17 @@ public class WindowDefaultController : WindowController
         WindowTab wt;
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentMachineShop());
-        wt.iconResourcePath = "WindowElements/BuyMachinesTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_MACHINE_TAB;
         tabList.Add(wt);
         
         wt = new WindowTabScrolling(this, WindowTab.TabContentMaterialShop());
-        wt.iconResourcePath = "WindowElements/BuyMaterialsTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_MATERIALS_TAB;
         // tabId gives this tab a fixed string key; the other two shop tabs have none.
-        wt.tabId = "MATERIALSSHOP_TABID";
+        wt.tabId = WindowTab.MATERIALSHOP_TABID;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentWorkshopShop());
-        wt.iconResourcePath = "WindowElements/BuyWorkshopTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_WORKSHOP_TAB;
         tabList.Add(wt);
 
         _windowTitleText.text = "Магазин";
@@ -173,17 +173,17 @@ public class WindowDefaultController : WindowController
         WindowTab wt;
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentWorkerShop());
-        wt.iconResourcePath = "WindowElements/BuyWorkerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_WORKER_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentEngineerShop());
-        wt.iconResourcePath = "WindowElements/BuyEngineerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_ENGINEER_TAB;
         // Only the engineers tab gets a string id here.
-        wt.tabId = "ENGINEERS_TABID";
+        wt.tabId = WindowTab.ENGINEERS_TABID;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentRepairerShop());
-        wt.iconResourcePath = "WindowElements/BuyRepairerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_REPAIRER_TAB;
         tabList.Add(wt);
 
         // The info tab is added only on small screens, so this window has four tabs there and
@@ -192,7 +192,7 @@ public class WindowDefaultController : WindowController
         {
             // Plain WindowTab, not scrolling, unlike every other tab in this class.
             wt = new WindowTab(this, WindowTab.TabContentEmplInfo());
-            wt.iconResourcePath = "WindowElements/EmplInfoTabIcon";
+            wt.iconResourcePath = WindowTab.ICON_BUY_EMPLINFO_TAB;
             tabList.Add(wt);
         }
         _windowTitleText.text = "Нанять сотрудников";
@@ -205,11 +205,11 @@ public class WindowDefaultController : WindowController
         WindowTabScrolling wt;
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentMaterialStore());
-        wt.iconResourcePath = "WindowElements/BuyMaterialsTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_MATERIALS_TAB;
         tabList.Add(wt);
         
         wt = new WindowTabScrolling(this, WindowTab.TabContentMachineStore());
-        wt.iconResourcePath = "WindowElements/BuyMachinesTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_MACHINE_TAB;
         tabList.Add(wt);
 
         _windowTitleText.text = "Склад";
@@ -221,11 +221,11 @@ public class WindowDefaultController : WindowController
         
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentOrderListAll());
-        wt.iconResourcePath = "WindowElements/OrderListAllTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_ORDERLISTALL_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentOrderListActive());
-        wt.iconResourcePath = "WindowElements/OrderListActiveTabIcon";
+        wt.iconResourcePath = WindowTab.ICON_ORDERLISTACTIVE_TAB;
         tabList.Add(wt);
 
         _windowTitleText.text = "Список заказов";
@@ -237,24 +237,24 @@ public class WindowDefaultController : WindowController
 
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentResearchTechnological());
-        wt.iconResourcePath = "WindowElements/ResearchTechnoTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_RESEARCH_TECHNOLOGICAL_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentResearchEmplsEducation());
-        wt.iconResourcePath = "WindowElements/ResearchEmplsEduTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_RESEARCH_EMPLSEDUCATION_TAB;
         tabList.Add(wt);
         
         wt = new WindowTabScrolling(this, WindowTab.TabContentResearchStore());
-        wt.iconResourcePath = "WindowElements/ResearchStoreTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_RESEARCH_STORE_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentResearchMachines());
-        wt.iconResourcePath = "WindowElements/ResearchMachinesTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_RESEARCH_MACHINE_TAB;
         tabList.Add(wt);
         
         wt = new WindowTabScrolling(this, WindowTab.TabContentResearchPremium());
-        wt.iconResourcePath = "WindowElements/ResearchPremiumTabButtonIcon";
-        wt.tabId = "PREMIUM_RESEARCH_TABID";
+        wt.iconResourcePath = WindowTab.ICON_RESEARCH_PREMIUM_TAB;
+        wt.tabId = WindowTab.PREMIUM_RESEARCH_TABID;
         tabList.Add(wt);
 
         _windowTitleText.text = "Исследования";
@@ -270,15 +270,15 @@ public class WindowDefaultController : WindowController
         WindowTab wt;
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentWorkerList());
-        wt.iconResourcePath = "WindowElements/BuyWorkerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_WORKER_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentEngineerList());
-        wt.iconResourcePath = "WindowElements/BuyEngineerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_ENGINEER_TAB;
         tabList.Add(wt);
 
         wt = new WindowTabScrolling(this, WindowTab.TabContentRepairerList());
-        wt.iconResourcePath = "WindowElements/BuyRepairerTabButtonIcon";
+        wt.iconResourcePath = WindowTab.ICON_BUY_REPAIRER_TAB;
         tabList.Add(wt);
 
         // The staff list hides the title instead of setting text; the next build shows it again.
