@@ -53,10 +53,10 @@ public abstract class AbstractDataSaveManager
 	{
 		BinaryFormatter bf = new BinaryFormatter();
 		SurrogateSelector ss = new SurrogateSelector();
-		SerializationExtendsVector2 selector2 = new SerializationExtendsVector2();
-		ss.AddSurrogate(typeof(Vector2), new StreamingContext(StreamingContextStates.All),selector2);
-		SerializationExtendsVector3 selector = new SerializationExtendsVector3();
-		ss.AddSurrogate(typeof(Vector3), new StreamingContext(StreamingContextStates.All),selector);
+		SerializationExtendsVector2 surrogateVector2 = new SerializationExtendsVector2();
+		ss.AddSurrogate(typeof(Vector2), new StreamingContext(StreamingContextStates.All),surrogateVector2);
+		SerializationExtendsVector3 surrogateVector3 = new SerializationExtendsVector3();
+		ss.AddSurrogate(typeof(Vector3), new StreamingContext(StreamingContextStates.All),surrogateVector3);
 		bf.SurrogateSelector = ss;
 		return bf;
 	}

@@ -30,7 +30,7 @@ internal class AndroidLocalNotification
 	/// </summary>
 	protected static int GetNextId()
 	{
-		int currentId = 1;
+		int currentId = FIRST_ID;
 
 		if (PlayerPrefs.HasKey(ID_PREF_NAME))
 		{

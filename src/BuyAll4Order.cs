@@ -33,8 +33,8 @@ public class BuyAll4Order
         bool rtn = false;
         if (_itemDescription.GetType() == typeof(ManDescription))
         {
-            ManDescription machineDescription = (ManDescription)_itemDescription;
-            rtn = machineDescription.ManType == ManState.ManType.Engineer;
+            ManDescription manDescription = (ManDescription)_itemDescription;
+            rtn = manDescription.ManType == ManState.ManType.Engineer;
         }
         return rtn;
     }
@@ -51,7 +51,7 @@ public class BuyAll4Order
         }
         if (ItemDescriptionIsEngineer(_itemDescription))
         {
-            rtn = Mathf.CeilToInt(rtn / 3f);
+            rtn = Mathf.CeilToInt(rtn / HRManager.ENGINEER_MACHINE_SERVICE);
         }
         return rtn;
     }
@@ -90,15 +90,15 @@ public class BuyAll4Order
     protected bool CheckFreePlace4MachineDescription(MachineDescription _machineDescription)
     {
         bool isEnought = true;
-        Vector2 valVector = Vector2.zero;
+        Vector2 machinePos = Vector2.zero;
         for (int widthCounter = 0; widthCounter < Singleton.Instance.workshop.GetLenX(); widthCounter++)
         {
             for (int heightCounter = 0; heightCounter <= Singleton.Instance.workshop.GetLenY(); heightCounter++)
             {
-                valVector = new Vector2(widthCounter, heightCounter);
+                machinePos = new Vector2(widthCounter, heightCounter);
                 isEnought = true;
                 // Занимаемые клетки
-                List<Vector2> busyPositions = CalcUnwalkableTilesList4Pos(valVector, _machineDescription);
+                List<Vector2> busyPositions = CalcUnwalkableTilesList4Pos(machinePos, _machineDescription);
                 foreach (Vector2 busyPos in busyPositions)
                 {
                     if (
@@ -127,8 +127,8 @@ public class BuyAll4Order
         // Запоминаем
         if (isEnought)
         {
-            posMachines.Add(valVector, _machineDescription);
-            busyTilesTmp.AddRange(CalcBusyTiles4Pos(valVector, _machineDescription));
+            posMachines.Add(machinePos, _machineDescription);
+            busyTilesTmp.AddRange(CalcBusyTiles4Pos(machinePos, _machineDescription));
         }
         return isEnought;
     }
@@ -398,21 +398,21 @@ public class BuyAll4Order
         }
 
         // Проверка на место на складе материалов
-        bool emplAviable = true;
+        bool storePlaceIsValid = true;
         List<MaterialStoreCellState> materialStoreListState = MakeCopyMaterialStore();
         foreach (MaterialDescription keyDescription in orderDescription.materialList.Keys)
         {
             float qtyAmount = GetNeededQtyItem(keyDescription);
             if (qtyAmount > 0)
             {
-                emplAviable = emplAviable && Singleton.Instance.materialManager.BuyMaterial(keyDescription, Singleton.Currency.Gold, true, qtyAmount, materialStoreListState, true);
+                storePlaceIsValid = storePlaceIsValid && Singleton.Instance.materialManager.BuyMaterial(keyDescription, Singleton.Currency.Gold, true, qtyAmount, materialStoreListState, true);
             }
         }
-        if (!emplAviable)
+        if (!storePlaceIsValid)
         {
             InfoActionDialogController.Instance().ShowDialog("Недостаточно места на складе материалов", "На склад", string.Empty, delegate () {
                 UIManager.CloseAllWindows();
-                Singleton.Instance.uiManager.ShowDefaultWindow(2, 0);
+                Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Store, 0);
             });
             return;
         }
@@ -430,7 +430,7 @@ public class BuyAll4Order
             InfoActionDialogController.Instance().ShowDialog("Станки необходимые для выполнения заказа еще не доступны для покупки!", "Исследовать", string.Empty, delegate ()
             {
                 UIManager.CloseAllWindows();
-                Singleton.Instance.uiManager.ShowDefaultWindow(4, 3);
+                Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Research, 3);
             });
             return;
         }
@@ -441,7 +441,7 @@ public class BuyAll4Order
             InfoActionDialogController.Instance().ShowDialog("В цехе недостаточно места для установки станков!", "Купить цех", string.Empty, delegate ()
             {
                 UIManager.CloseAllWindows();
-                Singleton.Instance.uiManager.ShowDefaultWindow(0, 2);
+                Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Shop, 2);
             });
             return;
         }

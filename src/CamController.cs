@@ -182,7 +182,7 @@ public class CamController : MonoBehaviour {
 		var result = 1f;
 		if (Screen.width != 0) {
 			// 1136 px wide is the reference width; 568 px gives 2, 2272 px gives 0.5.
-			result = 1136f / Screen.width;
+			result = (float)UIManager.DEFAULT_WIDTH / Screen.width;
 		}
 		return result;
 	}

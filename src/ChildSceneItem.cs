@@ -40,8 +40,8 @@ public class ChildSceneItem : MonoBehaviour {
 	public void Init(GameObject _parent) {
 		var pivotValue = new Vector2(PIVOT_VALUE, PIVOT_VALUE);
 		// Uses the inspector field yOffset, not the Y_OFFSET constant.
-		var yOffset = new Vector3(0, this.yOffset);
-		Init(_parent, pivotValue, yOffset);
+		var posOffset = new Vector3(0, this.yOffset);
+		Init(_parent, pivotValue, posOffset);
 	}
 
 	public virtual GameObject MainSprite() {

@@ -72,11 +72,11 @@ public class CircleOutline : ModifiedShadow
         // Total shadow copies, an arithmetic series over the rings. With 2 circles, 4 first
         // samples and increment 2 this gives (8+2)*2/2 = 10, that is 4 + 6. The product is always
         // even, so the division is exact.
-        int resultVertCountTotal = (m_firstSample * 2 + m_sampleIncrement * (m_circleCount - 1)) * m_circleCount / 2;
+        int totalSampleCount = (m_firstSample * 2 + m_sampleIncrement * (m_circleCount - 1)) * m_circleCount / 2;
 
         // Each copy needs verts.Count vertices, plus one set for the original glyphs. For example,
         // 6 vertices and 10 copies need 66.
-        int neededCpacity = verts.Count * (resultVertCountTotal + 1);
+        int neededCpacity = verts.Count * (totalSampleCount + 1);
         if (verts.Capacity < neededCpacity)
             verts.Capacity = neededCpacity;
 
@@ -102,12 +102,12 @@ public class CircleOutline : ModifiedShadow
             
             for (int j = 0; j < sampleCount; j++)
             {
-                // ApplyShadow writes the offset copy over [start, end2) and appends the untouched
+                // ApplyShadow writes the offset copy over [start, blockEnd) and appends the untouched
                 // vertices after it. Advancing start keeps the original block last, so it is drawn
                 // on top.
-                int end2 = start + end;
-                ApplyShadow(verts, this.effectColor, start, end2, curRadius_X * Mathf.Cos(startAngle), curRadius_Y * Mathf.Sin(startAngle));
-                start = end2;
+                int blockEnd = start + end;
+                ApplyShadow(verts, this.effectColor, start, blockEnd, curRadius_X * Mathf.Cos(startAngle), curRadius_Y * Mathf.Sin(startAngle));
+                start = blockEnd;
                 startAngle += deltaAngle;
             }
             

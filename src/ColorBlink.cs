@@ -17,24 +17,24 @@ public class ColorBlink : MonoBehaviour {
 	public bool greenIsBlink = false; 
 	public bool blueIsBlink = false; 
 	public bool alphaIsBlink = false; 
-	public int redMaxValue = 255;
-	public int greenMaxValue = 255;
-	public int blueMaxValue = 255;
-	public int alphaMaxValue = 255;
-	public int redMinValue = 0;
-	public int greenMinValue = 0;
-	public int blueMinValue = 0;
-	public int alphaMinValue = 0;
+	public int redMaxValue = COLOR_MAX_VALUE;
+	public int greenMaxValue = COLOR_MAX_VALUE;
+	public int blueMaxValue = COLOR_MAX_VALUE;
+	public int alphaMaxValue = COLOR_MAX_VALUE;
+	public int redMinValue = COLOR_MIN_VALUE;
+	public int greenMinValue = COLOR_MIN_VALUE;
+	public int blueMinValue = COLOR_MIN_VALUE;
+	public int alphaMinValue = COLOR_MIN_VALUE;
 	public float blinkSpeed = 250f;
 	public float timeOutMin = 0f;
 	public float timeOutMax = 0f;
 	public bool updateChildren = false;
 
 	// теркущие значения
-	protected int redCurValue = 255;
-	protected int greenCurValue = 255;
-	protected int blueCurValue = 255;
-	protected int alphaCurValue = 255;
+	protected int redCurValue = COLOR_MAX_VALUE;
+	protected int greenCurValue = COLOR_MAX_VALUE;
+	protected int blueCurValue = COLOR_MAX_VALUE;
+	protected int alphaCurValue = COLOR_MAX_VALUE;
 
 	// кудамаывть цвет
 	protected int redDirection = -1;
@@ -126,8 +126,8 @@ public class ColorBlink : MonoBehaviour {
 		int result = _value;
 		if (result > COLOR_MAX_VALUE) {
 			result = COLOR_MAX_VALUE;
-		} else if (result < 0) {
-			result = 0;
+		} else if (result < COLOR_MIN_VALUE) {
+			result = COLOR_MIN_VALUE;
 		}
 		return result;
 	}

@@ -157,8 +157,8 @@ public class DonateWindowController : WindowController
 
 	protected void InitButtonInteractionIniter(Button _button, bool _value)
 	{
-		ButtonInteractionIniter component = _button.gameObject.GetComponent<ButtonInteractionIniter>();
-		if (component)	{component.UpdateState(_value);}
+		ButtonInteractionIniter buttonInteractionIniter = _button.gameObject.GetComponent<ButtonInteractionIniter>();
+		if (buttonInteractionIniter)	{buttonInteractionIniter.UpdateState(_value);}
 	}
 	
 	protected void InitAdvertButtons()

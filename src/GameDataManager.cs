@@ -108,8 +108,8 @@ public class GameDataManager: AbstractDataSaveManager
 		{
 			for (int i=1; i <= DEFAULT_STORE_TILE_COUNT_MACHINES; i++)
 			{
-				MachineStoreCellState machineState = EnlargerDescriptionMachine.EmptyStoreCellState();
-				machineStoreList.Add(machineState);
+				MachineStoreCellState cellState = EnlargerDescriptionMachine.EmptyStoreCellState();
+				machineStoreList.Add(cellState);
 			}
 		}
 	}
@@ -128,7 +128,7 @@ public class GameDataManager: AbstractDataSaveManager
 	{
 		if (workshopList.Count == 0)
 		{
-			workshopList.Add(new WorkshopState("1", 
+			workshopList.Add(new WorkshopState(DEFAULT_WORKSHOP_ID, 
 				WorkshopDescription.Type.DefaultWorkshop));
 		}
 		if (availableKindsOfMachine.Count == 0)
@@ -185,14 +185,14 @@ public class GameDataManager: AbstractDataSaveManager
 		if (File.Exists(FullDataFileName())) 
 		{
 			bool hasBkp = true;
-			object od1 = null;
+			object odBkp = null;
 			try
 			{
 				if (File.Exists(FullDataFileNameBkp()))
 				{
-					BinaryFormatter bf1 = AbstractDataSaveManager.ConstructBinaryFormatter();
+					BinaryFormatter bfBkp = AbstractDataSaveManager.ConstructBinaryFormatter();
 					file = File.Open(FullDataFileNameBkp(), FileMode.Open);
-					od1 = bf1.Deserialize(file);
+					odBkp = bfBkp.Deserialize(file);
 					file.Close();
 				}
 				else
@@ -224,10 +224,10 @@ public class GameDataManager: AbstractDataSaveManager
 				if (hasBkp)
 				{
 					GameDataManager gmMain = ((GameDataManager)od);
-					GameDataManager gmBkp = ((GameDataManager)od1);
+					GameDataManager gmBkp = ((GameDataManager)odBkp);
 					if (gmBkp.saveDateTime > gmMain.saveDateTime)
 					{
-						od = od1;
+						od = odBkp;
 					}
 				}
 				
@@ -261,14 +261,14 @@ public class GameDataManager: AbstractDataSaveManager
 				{
 					try
 					{
-						if (od1 != null)
+						if (odBkp != null)
 						{
-							FieldInfo[] odFields1 = od1.GetType().GetFields();
-							foreach (FieldInfo odField in odFields1)
+							FieldInfo[] odFieldsBkp = odBkp.GetType().GetFields();
+							foreach (FieldInfo odField in odFieldsBkp)
 							{
 								if (!odField.IsLiteral && this.ThisHasField(odField))
 								{
-									odField.SetValue(this, odField.GetValue(od1));
+									odField.SetValue(this, odField.GetValue(odBkp));
 								}
 							}
 						}

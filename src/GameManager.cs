@@ -383,8 +383,7 @@ public class GameManager : MonoBehaviour
 					// Workers still walking in the workshop being left have their inTransit flag
 					// cleared before it unloads.
 					if (Singleton.Instance.workshopState != null && Singleton.Instance.workshopState.workersInsideList != null) {
-						List<ManState> lst = Singleton.Instance.workshopState.workersInsideList.FindAll (x => x.inTransit);
-						foreach (ManState man in lst)
+						foreach (ManState man in Singleton.Instance.workshopState.workersInsideList.FindAll (x => x.inTransit))
 							man.inTransit = false;
 					}
 
