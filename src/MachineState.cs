@@ -185,12 +185,9 @@ public class MachineState : SceneObjectState, IUIWindowTile
 
     public string EmplIdByType(ManState.ManType _manType)
     {
-        string val;
         System.Reflection.FieldInfo fi = ManIdFieldByType(_manType);
         // For a type outside Worker, Engineer and Repairer, fi is null and this line throws.
-        val = (string)fi.GetValue(this);
-
-        return val;
+        return (string)fi.GetValue(this);
     }
     /// <summary>
     /// В зависимости от string _manType находит соответствующий FieldInfo класса MachineState
@@ -780,7 +777,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
     public void IncRepairTime(bool _incValue = true)
     {
         System.DateTime curTime = System.DateTime.Now;
-        System.TimeSpan loadTime = curTime - repairLastTick;
+        System.TimeSpan elapsedTime = curTime - repairLastTick;
 
         float repairSpeed = REPAIR_PER_SEC;
         ManState manState = GetEmplState(ManState.ManType.Repairer);
@@ -794,7 +791,7 @@ public class MachineState : SceneObjectState, IUIWindowTile
         {
             // Research adds a proportional bonus. Example: speed 2, factor 0.5 and 10 s elapsed
             // give (2+1)*10 = 30, which is then capped at maxRepair.
-            float inc = (repairSpeed + (repairSpeed * Singleton.Instance.gameDataManager.repairResearchSpreedFactor)) * (float)loadTime.TotalSeconds;
+            float inc = (repairSpeed + (repairSpeed * Singleton.Instance.gameDataManager.repairResearchSpreedFactor)) * (float)elapsedTime.TotalSeconds;
 
             if (inc > MachineDescription.maxRepair)
             {

@@ -35,9 +35,7 @@ public class MachineStopReason {
 
 	public static MachineStopReason New (SceneObjectState _reasonObject, MachineState.Status _machineStatus)
 	{
-		MachineStopReason result = new MachineStopReason(_reasonObject, _machineStatus);
-
-		return result;
+		return new MachineStopReason(_reasonObject, _machineStatus);
 	}
 
 	/// <summary>

@@ -68,13 +68,13 @@ public class MainEngineerMessageWindowController : WindowController {
 	{
 		if (!UIManager.IsBigScreen())
 		{
-			Vector3 bigScale = new Vector3(SMALL_SCREEN_SCALE, SMALL_SCREEN_SCALE, SMALL_SCREEN_SCALE);
-			Vector3 middleScale = new Vector3(CLOSE_BUTTON_SCALE, CLOSE_BUTTON_SCALE, CLOSE_BUTTON_SCALE);
-			Vector3 smallScale = new Vector3(CLOSE_BUTTON_BOTTOM_SCALE, CLOSE_BUTTON_BOTTOM_SCALE, CLOSE_BUTTON_BOTTOM_SCALE);
+			Vector3 backgroundScale = new Vector3(SMALL_SCREEN_SCALE, SMALL_SCREEN_SCALE, SMALL_SCREEN_SCALE);
+			Vector3 closeButtonScale = new Vector3(CLOSE_BUTTON_SCALE, CLOSE_BUTTON_SCALE, CLOSE_BUTTON_SCALE);
+			Vector3 closeBottomButtonScale = new Vector3(CLOSE_BUTTON_BOTTOM_SCALE, CLOSE_BUTTON_BOTTOM_SCALE, CLOSE_BUTTON_BOTTOM_SCALE);
 
-			backgroundImage.transform.localScale = bigScale;
-			closeButton.transform.localScale = middleScale;
-			closeBottomButton.transform.localScale = smallScale;
+			backgroundImage.transform.localScale = backgroundScale;
+			closeButton.transform.localScale = closeButtonScale;
+			closeBottomButton.transform.localScale = closeBottomButtonScale;
 		}
 	}
 
@@ -157,9 +157,7 @@ public class MainEngineerMessageWindowController : WindowController {
 
 	public bool MaterialPanelFromOrderInfoIsActive()
 	{
-		bool retVal = MaterialPanelIsActive() && currentOrderDescription != null && currentMaterialDescription != null;
-
-		return retVal;
+		return MaterialPanelIsActive() && currentOrderDescription != null && currentMaterialDescription != null;
 	}
 
 	/// <summary>
@@ -343,12 +341,12 @@ public class MainEngineerMessageWindowController : WindowController {
 		{
 			// Takes the first key of the dictionary; the order this gives is whatever its
 			// enumeration yields.
-			PlayersTargetState body = Singleton.Instance.gameDataManager.playersTargetMessageQueue.Keys.First();
-			PlayersTargetState.MessageType messageType = Singleton.Instance.gameDataManager.playersTargetMessageQueue[body];
+			PlayersTargetState nextPlayersTargetState = Singleton.Instance.gameDataManager.playersTargetMessageQueue.Keys.First();
+			PlayersTargetState.MessageType messageType = Singleton.Instance.gameDataManager.playersTargetMessageQueue[nextPlayersTargetState];
 
-			Singleton.Instance.gameDataManager.playersTargetMessageQueue.Remove(body);
+			Singleton.Instance.gameDataManager.playersTargetMessageQueue.Remove(nextPlayersTargetState);
 
-			ShowMessage(body, messageType);
+			ShowMessage(nextPlayersTargetState, messageType);
 
 			showFromQueueIsOccured = true;
 		}

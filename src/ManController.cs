@@ -60,10 +60,10 @@ public class ManController : IsoObject
     /// </summary>
     public void SetPath(ArrayList _path, bool _needDestroy)
     {
-        Vector2 newTargetPath = new Vector2(-1, -1);
+        Vector2 newPathStart = new Vector2(-1, -1);
         if (_path.Count > 0)
         {
-            newTargetPath = (Vector2)_path[0];
+            newPathStart = (Vector2)_path[0];
         }
 
 
@@ -72,7 +72,7 @@ public class ManController : IsoObject
             ManState.targetIsoPos = (Vector2)_path[_path.Count - 1];
         }
 
-        if ((_path.Count != 0) && ((newTargetPath.x == IsoPos.x) && (newTargetPath.y == IsoPos.y)))
+        if ((_path.Count != 0) && ((newPathStart.x == IsoPos.x) && (newPathStart.y == IsoPos.y)))
         {
             this.path = _path;
         }
@@ -281,9 +281,9 @@ public class ManController : IsoObject
         {
             this.ManState.inTransit = false;
 
-            // Walking ends in idle; otherwise the state is recomputed from the current task.
+            // Walking ends in Stop; otherwise the state is recomputed from the current task.
             if (this.ManState.IsMoveActionState())
-                this.ManState.actionState = (int)MachineController.ActionState.Idle;
+                this.ManState.actionState = (int)ActionState.Stop;
             else
                 this.ManState.actionState = this.ManState.CalcCurrentActionState();
 

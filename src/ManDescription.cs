@@ -76,8 +76,7 @@ public class ManDescription : ItemDescription
 	}
 
 	public string GetSalaryUnitText() {
-		string salaryUnitText = string.Format("{0}/день", salaryCurrency.ToDescription());
-		return salaryUnitText;
+		return string.Format("{0}/день", salaryCurrency.ToDescription());
 	}
 
 	public override void ShowMainEngineerMessage(bool _visibleBuyButtons = true) {

@@ -152,7 +152,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 		return SCENEOBJECTID_PREFIX;
 	}
 	///<summary> ищет станок за который закреплен сотрудник </summary> 
-	public bool FindMachineByManId(MachineState _object)
+	public bool FindMachineByManId(MachineState _machineState)
 	{
 		bool result = false;
 		bool fail = false;
@@ -166,10 +166,10 @@ public class ManState : SceneObjectState, IUIWindowTile
 		{
 			if (manField.FieldType == typeof(string))
 			{
-				result = (string)manField.GetValue(_object) == this.SceneObjectId
+				result = (string)manField.GetValue(_machineState) == this.SceneObjectId
 					//Станок не может быть привязан к сотруднику - если он выше его по лвл
 					//Необходимо для случая когда приходит сотрудник на место рабочего которому уровень нужно поднять
-					&& !(_object.WorkersLvl > this.lvl); 
+					&& !(_machineState.WorkersLvl > this.lvl); 
 			}
 			else
 				Debug.LogError(string.Format("Поле {0} не является строковым", manField.Name));
@@ -304,7 +304,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 		// A worker is available only with no current order. An engineer is available while fewer
 		// than 3 serviced machines have orders.
 		bool result = manType == ManState.ManType.Worker && this.LastOrderId == string.Empty
-			|| this.manType == ManType.Engineer && this.CountServiceMachines(true) < 3;
+			|| this.manType == ManType.Engineer && this.CountServiceMachines(true) < HRManager.ENGINEER_MACHINE_SERVICE;
 		if (result && manType == ManState.ManType.Worker && OrderSelectMode.Instance.IsRunned)
 		{ 
 			// A worker whose machine is already selected in the running order selection is not
@@ -333,7 +333,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 		// not freed unless leaving. In that case only an error is logged and the status is left
 		// unchanged.
 		if (this.manType != ManState.ManType.Repairer && !_isLeave && ((manType == ManType.Worker && this.LastOrderId != string.Empty)
-			|| this.manType == ManType.Engineer && this.CountServiceMachines(true) >= 3))
+			|| this.manType == ManType.Engineer && this.CountServiceMachines(true) >= HRManager.ENGINEER_MACHINE_SERVICE))
 		{
 			Debug.LogError(string.Format("Сотрудник {0} не может быть освобожден от станка так как выполняет заказ {1}", 
 				this.SceneObjectId, this.LastOrderId));
@@ -345,7 +345,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 			// SetFreeEmplMachine lowering maintainedMachineCount.
 			if (_isReattach && manType == ManType.Engineer)
 			{
-				if (this.maintainedMachineCount >= 3)
+				if (this.maintainedMachineCount >= HRManager.ENGINEER_MACHINE_SERVICE)
 				{
 					foreach (MachineState machine in FindAttachedMachine().FindAll(x => x.OrderId == string.Empty))
 					{
@@ -353,7 +353,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 							&& OrderSelectMode.Instance.SelectedMachines.Exists(x => x.SceneObjectId == machine.SceneObjectId))
 							continue;
 						Singleton.Instance.hrManager.SetFreeEmplMachine(machine, manType);
-						if (this.maintainedMachineCount < 3)
+						if (this.maintainedMachineCount < HRManager.ENGINEER_MACHINE_SERVICE)
 							break;
 					}
 				}
@@ -386,8 +386,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 						case ManState.ManType.Engineer:
 							// An engineer adds the event only when the order's description lists
 							// an engineer among its staff.
-							List<ManDescription> l = order.OrderDescription.manList.Keys.ToList();
-							if (l.Exists(x => x.ManType == this.manType))
+							if (order.OrderDescription.manList.Keys.ToList().Exists(x => x.ManType == this.manType))
 								order.AddEvent4StatusMidNight(_newStatus);
 							break;
 					}
@@ -460,8 +459,7 @@ public class ManState : SceneObjectState, IUIWindowTile
 	///<summary> Возвращает префаб для плитки</summary>
 	public GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = ItemDescription.ItemPrefabType.Default)
 	{
-		GameObject result = Singleton.Instance.uiManager.prefabWindowTileEmplList;
-		return result;
+		return Singleton.Instance.uiManager.prefabWindowTileEmplList;
 	}
 	///<summary> Возвращает состояние которое используется в плитке </summary>
 	public SceneObjectState GetSceneObjectState()

@@ -142,15 +142,15 @@ public class MaterialManager {
             // returned.
             if ((_materialStoreList.FindAll(x => x.materialType == MaterialDescription.MaterialType.None).Count * MAX_QTY_TILE_STORE_MATERIAL) >= selectedQty) {
                 // закидываем новую партию материала в стор
-                int test = 0;
+                int loopControl = 0;
                 while (selectedQty > 0) {
                     MaterialStoreCellState materialStoreCellStateNew = new MaterialStoreCellState(_materialDescription.materialType);
                     materialStoreCellStateNew.qty += selectedQty > MAX_QTY_TILE_STORE_MATERIAL ? MAX_QTY_TILE_STORE_MATERIAL : selectedQty;
                     AddMaterial2StoreList(materialStoreCellStateNew, _materialStoreList);
                     selectedQty -= materialStoreCellStateNew.qty;
-                    ++test;
+                    ++loopControl;
                     // Guard that stops the loop after 1000 new cells.
-                    if (test > 1000) {
+                    if (loopControl > 1000) {
                         break;
                     }
                 }
@@ -170,7 +170,7 @@ public class MaterialManager {
                     () => {
                         // закрываем все окна и открываем экран склада материалов
                         UIManager.CloseAllWindows();
-                        Singleton.Instance.uiManager.ShowDefaultWindow(2);
+                        Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Store);
                     },
                     null,
                     false,

@@ -91,15 +91,15 @@ public class MoneyPanelController : MonoBehaviour
 
 		// The displayed values chase the player's real balances, and the text is only rebuilt on
 		// frames where a value actually moved.
-		float returnValue = GetNextValue (rubValue, Singleton.Instance.gameDataManager.playerState.MoneyRUB);
-		if (rubValue != returnValue) {
-			rubValue = returnValue;
+		float nextValue = GetNextValue (rubValue, Singleton.Instance.gameDataManager.playerState.MoneyRUB);
+		if (rubValue != nextValue) {
+			rubValue = nextValue;
 			needReinit = true;
 		}
 
-		returnValue = GetNextValue (goldValue, Singleton.Instance.gameDataManager.playerState.MoneyGold);
-		if (goldValue != returnValue) {
-			goldValue = returnValue;
+		nextValue = GetNextValue (goldValue, Singleton.Instance.gameDataManager.playerState.MoneyGold);
+		if (goldValue != nextValue) {
+			goldValue = nextValue;
 			needReinit = true;
 		}
 

@@ -39,11 +39,7 @@ public class NewLevelInfoController : WindowController {
 
 	protected bool IsBigWindow()
 	{
-		bool retVal = false;
-
-		retVal = newInLvl.ContainsKey(Singleton.Instance.gameDataManager.playerState.Lvl);
-
-		return retVal;
+		return newInLvl.ContainsKey(Singleton.Instance.gameDataManager.playerState.Lvl);
 	}
 
 	/// <summary>
@@ -51,9 +47,7 @@ public class NewLevelInfoController : WindowController {
 	/// </summary>
 	public int GetReward4Lvl()
 	{
-		int retVal = 0;
-
-		return retVal;
+		return 0;
 	}
 
 	/// <summary>
@@ -61,9 +55,7 @@ public class NewLevelInfoController : WindowController {
 	/// </summary>
 	public Singleton.Currency GetRewardCurrency()
 	{
-		Singleton.Currency retVal = Singleton.Currency.RUB;
-
-		return retVal;
+		return Singleton.Currency.RUB;
 	}
 
 	/// <summary>

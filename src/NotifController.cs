@@ -10,7 +10,7 @@ public class NotifController : MonoBehaviour
 	/// <summary>
 	/// 3 * 60 * 60 = 10800 seconds.
 	/// </summary>
-	public const int DELAY_HOURS_NEED_RETURN_NOTIF = 3 * 60 * 60; //3 hours
+	public const int DELAY_SECONDS_NEED_RETURN_NOTIF = 3 * 60 * 60; //3 hours
 	public const string PREFS_KEY = "NotifManagerInited";
 	
 	protected bool needSendNotif = true;
@@ -32,7 +32,7 @@ public class NotifController : MonoBehaviour
 	
 	public void AddHintReturnToGame()
 	{
-		CreateHint(DELAY_HOURS_NEED_RETURN_NOTIF, "Нужно проверить производство. Его нельзя на долго оставлять без присмотра!", false, true);
+		CreateHint(DELAY_SECONDS_NEED_RETURN_NOTIF, "Нужно проверить производство. Его нельзя на долго оставлять без присмотра!", false, true);
 	}
 
 	public void AddHintResearches()
@@ -78,13 +78,9 @@ public class NotifController : MonoBehaviour
 
 	public double CalcPaySalaryTime()
 	{
-		double result = 0;
-
 		DateTime payDateTime = HRManager.GetNextPaySalaryDateTime4Notification();
 
-		result = (payDateTime - DateTime.Now).TotalSeconds;
-
-		return result;
+		return (payDateTime - DateTime.Now).TotalSeconds;
 	}
 
 	public void AddPaySalaryNotification()

@@ -37,7 +37,7 @@ public class ObjectPooling
 	/// </summary>
 	private void AddObject(PoolObject sample, Transform objects_parent)
 	{
-		GameObject clone = UnityEngine.Object.Instantiate( sample.gameObject ) as GameObject;
+		GameObject clone = UnityEngine.Object.Instantiate( sample.gameObject );
 		// Keeps the sample's name so clones do not get Unity's "(Clone)" suffix.
 		clone.name = sample.name;
 		clone.transform.SetParent( objects_parent );

@@ -81,10 +81,10 @@ public class OkCancelGlobalDialogController : WindowController
 
         cancelButton.onClick.AddListener(CloseWindow);
 
-        Vector3 okButtonPosition = cancelButton.gameObject.transform.localPosition;
+        Vector3 cancelButtonPosition = cancelButton.gameObject.transform.localPosition;
         // Cancel is centred (x = 0) when no OK button is shown, else placed at x = 150.
-        okButtonPosition.x = _okAction == null ? 0 : CANCEL_BUTTON_XPOS;
-        cancelButton.gameObject.transform.localPosition = okButtonPosition;
+        cancelButtonPosition.x = _okAction == null ? 0 : CANCEL_BUTTON_XPOS;
+        cancelButton.gameObject.transform.localPosition = cancelButtonPosition;
 
         dialogText.text = _txt;
     }

@@ -133,10 +133,10 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 
 	public int GetEmplAnimation()
 	{
-		int result = 0;
+		int result = (int)ManController.ActionState.Stop;
 		switch (CurStatus) {
 		case Status.Process:
-			result = 5;
+			result = (int)ManController.ActionState.Work;
 			break;
 		}
 		return result;
@@ -230,14 +230,14 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 		// The whole-number share goes to every machine and the remainder goes once, to the first
 		// machine. Example: 10 over 3 machines gives 4, 3, 3. Fractions are truncated, so a
 		// non-integer total loses its fractional part.
-		int an1 = (int) (_amount / machineList.Count);
-		int amod = (int) (_amount % machineList.Count);
+		int sharePerMachine = (int) (_amount / machineList.Count);
+		int remainder = (int) (_amount % machineList.Count);
 		foreach (var machineState in machineList) {
-			if (amod > 0) {
-				machineState.AddProfitMoney(amod, _currency);
-				amod = 0;
+			if (remainder > 0) {
+				machineState.AddProfitMoney(remainder, _currency);
+				remainder = 0;
 			}
-			machineState.AddProfitMoney(an1, _currency);
+			machineState.AddProfitMoney(sharePerMachine, _currency);
 		}
 	}
 	protected void SplitExpToMachines(float _expValue)
@@ -247,14 +247,14 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 		}
 		// Same split as for profit: an even integer share per machine, with the remainder added to
 		// the first machine only.
-		int an1 = (int) (_expValue / machineList.Count);
-		int amod = (int) (_expValue % machineList.Count);
+		int sharePerMachine = (int) (_expValue / machineList.Count);
+		int remainder = (int) (_expValue % machineList.Count);
 		foreach (var machineState in machineList) {
-			if (amod > 0) {
-				machineState.AddProfitExp(amod);
-				amod = 0;
+			if (remainder > 0) {
+				machineState.AddProfitExp(remainder);
+				remainder = 0;
 			}
-			machineState.AddProfitExp(an1);
+			machineState.AddProfitExp(sharePerMachine);
 		}
 	}
 
@@ -319,8 +319,8 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 
 	public void CalcStopIntervals()
 	{		
-		var intervalFlutuation = OrderDescription.CalcProductionTime(this);
-		totalTime = intervalFlutuation;
+		var productionTime = OrderDescription.CalcProductionTime(this);
+		totalTime = productionTime;
 		if ((Singleton.Instance.gameDataManager != null) && (BotButtonsController.MainEngineerResearchState != null) && 
 			(BotButtonsController.MainEngineerResearchState.CurrentStatus == ResearchState.Status.Started)) {
 			premiumMainEngineerIsActive = true;
@@ -339,14 +339,14 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 				// The first event fires when the box's current free space fills up, and each later
 				// one after a full box. Events are added only while they fall before the order's
 				// total time.
-				while (interval < intervalFlutuation) {
+				while (interval < productionTime) {
 					//чтобы выполнялся тригерный старт - первый раз он считается по второму условию, все остальные по первому
 					if (interval == -1) {
 						interval = (machineState.MachineDescription.boxSizeTrash - machineState.BoxSizeTrash) / OrderDescription.ProduceDescription.TrashPerSec();
 					} else {
 						interval += machineState.MachineDescription.boxSizeTrash / OrderDescription.ProduceDescription.TrashPerSec();
 					}
-					if ((interval < intervalFlutuation) && (interval > -1)) {
+					if ((interval < productionTime) && (interval > -1)) {
 						machineState.AddEvent(MachineEvent.New(MachineState.Status.TrashBoxFull, machineState), interval);
 					}
 				}
@@ -355,14 +355,14 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 			//теперь продукция
 			if ((OrderDescription.ProduceDescription.ProductPerSec() > 0) && (machineState.MachineDescription.boxSizeProduct > 0)) {
 				float interval = -1;
-				while (interval < intervalFlutuation) {
+				while (interval < productionTime) {
 					//чтобы выполнялся тригерный старт - первый раз он считается по второму условию, все остальные по первому
 					if (interval == -1) {
 						interval = (machineState.MachineDescription.boxSizeProduct - machineState.BoxSizeProduct) / OrderDescription.ProduceDescription.ProductPerSec();
 					} else {
 						interval += machineState.MachineDescription.boxSizeProduct / OrderDescription.ProduceDescription.ProductPerSec();
 					}
-					if ((interval < intervalFlutuation) && (interval > -1)) {
+					if ((interval < productionTime) && (interval > -1)) {
 						machineState.AddEvent(MachineEvent.New(MachineState.Status.ProductBoxFull, machineState), interval);
 					}
 				}			
@@ -388,10 +388,10 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 	{
 		// Computes the seconds from the last tick to the next midnight, measured in the order's
 		// processed-time axis.
-		var lwMidnight = lastTickTime;
-		lwMidnight = lwMidnight.Subtract(lwMidnight.TimeOfDay);
-		lwMidnight = lwMidnight.AddDays(1);
-		TimeSpan difftime = lwMidnight - lastTickTime;
+		var nextMidnight = lastTickTime;
+		nextMidnight = nextMidnight.Subtract(nextMidnight.TimeOfDay);
+		nextMidnight = nextMidnight.AddDays(1);
+		TimeSpan difftime = nextMidnight - lastTickTime;
 
 		foreach (MachineState machineState in machineList) {
 			var needNewEvent = false;
@@ -432,9 +432,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 	/// </summary>
 	public float MachineDegradation4Interval (float _interval, MachineState _machineState)
 	{
-		var result = 0f;
-		result = _interval;
-		return result;
+		return _interval;
 	}
 
 	public float ExpPerSec(float _deltaTime)
@@ -478,7 +476,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 		var addedEngineerStateList = new List <ManState>();
 
 		foreach (MachineState machineState in machineList.FindAll((x) => x.CurStatus == MachineState.Status.Work)) {
-			var deltaTimeB = deltaTime;
+			var machineDeltaTime = deltaTime;
 			var stopByExtReason = false;
 			var newMachineStatus = MachineState.Status.Work;
 			if (machineState.ProcessedTime < totalTime) {
@@ -487,7 +485,7 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 					var curEventKey = machineState.EventList.Keys.First();
 					// When the next event falls inside this tick, only the time up to the event
 					// counts as work, and the event's status takes over.
-					if ((machineState.ProcessedTime + deltaTimeB) >= curEventKey) {
+					if ((machineState.ProcessedTime + machineDeltaTime) >= curEventKey) {
 						var machEvent = machineState.EventList[curEventKey];
 
 						machEvent.DoEvent();
@@ -496,19 +494,19 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 						machineState.EventList.Remove(curEventKey);
 
 						//наличие этого события говорит, что у нас не идет процесс, а стоит станок
-						deltaTimeB = curEventKey - machineState.ProcessedTime;	
+						machineDeltaTime = curEventKey - machineState.ProcessedTime;	
 					}				
-				} else if ((machineState.ProcessedTime + deltaTimeB) >= totalTime) {
-					deltaTimeB = totalTime - machineState.ProcessedTime;
+				} else if ((machineState.ProcessedTime + machineDeltaTime) >= totalTime) {
+					machineDeltaTime = totalTime - machineState.ProcessedTime;
 				}
-				deltaTimeB = deltaTimeB > 0 ? deltaTimeB : 0;									
+				machineDeltaTime = machineDeltaTime > 0 ? machineDeltaTime : 0;									
 
 				//ищем сотрудников которые работают на этом станке, и расчитываем их опыт
 				var worker = machineState.GetEmplState(ManState.ManType.Worker);
 				if (worker != null) {
-					worker.AddExp(ExpPerSec(deltaTimeB));
+					worker.AddExp(ExpPerSec(machineDeltaTime));
 					if (worker.SalaryDebt > 0) {
-						deltaTimeB = machineState.AddStopReasonSalaryDebt(worker, _preProcessedTime, deltaTimeB, this);
+						machineDeltaTime = machineState.AddStopReasonSalaryDebt(worker, _preProcessedTime, machineDeltaTime, this);
 						stopByExtReason = true;
 					}
 				}
@@ -517,33 +515,33 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 				// salary debt stops each of them.
 				if (engineer != null) {
 					if (!addedEngineerStateList.Contains(engineer)) {
-						engineer.AddExp(ExpPerSec(deltaTimeB));
+						engineer.AddExp(ExpPerSec(machineDeltaTime));
 						addedEngineerStateList.Add(engineer);
 					}
 					if (engineer.SalaryDebt > 0) {
 						// An engineer's salary debt stops the machine only when the order's staff
 						// list requires an engineer.
 						if (OrderDescription.manList.Keys.ToList().Exists((x) => x.ManType == ManState.ManType.Engineer)) {
-							deltaTimeB = machineState.AddStopReasonSalaryDebt(engineer, _preProcessedTime, deltaTimeB, this);
+							machineDeltaTime = machineState.AddStopReasonSalaryDebt(engineer, _preProcessedTime, machineDeltaTime, this);
 							stopByExtReason = true;
 						}
 					}
 				}
 				//устанавливаем остаток заказа, после проигрышей на остановках сотрудника
-				deltaTimeB = deltaTimeB > 0 ? deltaTimeB : 0;
+				machineDeltaTime = machineDeltaTime > 0 ? machineDeltaTime : 0;
 
 				//если есть остановка, которая вызвана не устранимой причиной, сдвигаем процессинг по последней причине
-				if (stopByExtReason && (deltaTimeB > 0)) {
-					processedTime = _preProcessedTime + deltaTimeB;
+				if (stopByExtReason && (machineDeltaTime > 0)) {
+					processedTime = _preProcessedTime + machineDeltaTime;
 				}
 
 				//если включен главный механик, то производим будем в else, чтобы начало счетчика не начислялось, а его конец нет
 				if (!premiumMainEngineerIsActive) {				
-					machineState.AddBoxValue(MachineController.BoxType.Product, OrderDescription.ProduceDescription.ProductPerSec() * deltaTimeB);
-					machineState.AddBoxValue(MachineController.BoxType.Trash, OrderDescription.ProduceDescription.TrashPerSec() * deltaTimeB);
+					machineState.AddBoxValue(MachineController.BoxType.Product, OrderDescription.ProduceDescription.ProductPerSec() * machineDeltaTime);
+					machineState.AddBoxValue(MachineController.BoxType.Trash, OrderDescription.ProduceDescription.TrashPerSec() * machineDeltaTime);
 				}
-				machineState.AddDegradationValue(MachineDegradation4Interval(deltaTimeB, machineState));
-				machineState.IncProcessedTime(deltaTimeB);
+				machineState.AddDegradationValue(MachineDegradation4Interval(machineDeltaTime, machineState));
+				machineState.IncProcessedTime(machineDeltaTime);
 				machineState.CalcNewStatus(true);
 				// The order's progress is the slowest working machine's progress, because every
 				// machine must finish its share.
@@ -551,15 +549,15 @@ public class OrderActiveState : SceneObjectState, IUIWindowTile
 					resultProcessedTime = machineState.ProcessedTime;
 				}
 			} else {				
-				var localWorker = machineState.GetEmplState(ManState.ManType.Worker);
-				if ((localWorker != null) && (localWorker.SalaryDebt > 0)) {
-					machineState.AddStopReason(MachineStopReason.New(localWorker, MachineState.Status.EmplDebtSalary));
+				var worker = machineState.GetEmplState(ManState.ManType.Worker);
+				if ((worker != null) && (worker.SalaryDebt > 0)) {
+					machineState.AddStopReason(MachineStopReason.New(worker, MachineState.Status.EmplDebtSalary));
 					stopByExtReason = true;
 				}
-				var localEngineer = machineState.GetEmplState(ManState.ManType.Engineer);
-				if ((localEngineer != null) && (localEngineer.SalaryDebt > 0)) {
+				var engineer = machineState.GetEmplState(ManState.ManType.Engineer);
+				if ((engineer != null) && (engineer.SalaryDebt > 0)) {
 					if (OrderDescription.manList.Keys.ToList().Exists((x) => x.ManType == ManState.ManType.Engineer)) {
-						machineState.AddStopReason(MachineStopReason.New(localEngineer, MachineState.Status.EmplDebtSalary));
+						machineState.AddStopReason(MachineStopReason.New(engineer, MachineState.Status.EmplDebtSalary));
 						stopByExtReason = true;
 					}
 				}

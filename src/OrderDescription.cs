@@ -87,13 +87,13 @@ public class OrderDescription : ItemDescription
 
     public int CountMachinesAvailable(MachineDescription _machineDescription)
     {
-        List<MachineState> subtraction = Singleton.Instance.
+        List<MachineState> availableMachines = Singleton.Instance.
             workshopState.machinesInsideList.FindAll(delegate (MachineState x)
             {
                 return x.typeOfMachine == _machineDescription.typeOfMachine 
                 && x.IsAivailable4Order();
             });
-        return subtraction.Count;
+        return availableMachines.Count;
     }
 
 
@@ -106,14 +106,14 @@ public class OrderDescription : ItemDescription
     {
         int count = 0;
 
-        List<ManState> subtraction = new List<ManState>();
-        subtraction.AddRange(Singleton.Instance.
+        List<ManState> availableEmpls = new List<ManState>();
+        availableEmpls.AddRange(Singleton.Instance.
                 workshopState.workersInsideList.FindAll(delegate (ManState x)
                 {
                     return x.manType == _manDescription.ManType && x.lvl >= _manDescription.Lvl
                     && x.Available4Order();
                 }));
-        subtraction.AddRange(Singleton.Instance.
+        availableEmpls.AddRange(Singleton.Instance.
                 gameDataManager.workersOutsideList.FindAll(delegate (ManState x)
                 {
                     return x.manType == _manDescription.ManType && x.lvl >= _manDescription.Lvl
@@ -124,21 +124,21 @@ public class OrderDescription : ItemDescription
         {
             if (_bySlots4Order)
             {
-                foreach (ManState manState in subtraction)
+                foreach (ManState manState in availableEmpls)
                 {
                     // A man serving more than 3 machines makes this term negative and lowers the
                     // total.
-                    count += (3 - manState.CountServiceMachines());
+                    count += (HRManager.ENGINEER_MACHINE_SERVICE - manState.CountServiceMachines());
                 }
             }
             else
             {
-                count = subtraction.Count;
+                count = availableEmpls.Count;
             }
         }
         else
         {
-            count = subtraction.Count;
+            count = availableEmpls.Count;
         }
 
         return count;
@@ -180,7 +180,7 @@ public class OrderDescription : ItemDescription
 
         if (_byMachineService && _manType == ManState.ManType.Engineer)
         {
-            needEmpls = Mathf.CeilToInt((float)needEmpls / 3);
+            needEmpls = Mathf.CeilToInt((float)needEmpls / HRManager.ENGINEER_MACHINE_SERVICE);
         }
 
         return needEmpls;
