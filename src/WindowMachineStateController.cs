@@ -248,18 +248,18 @@ public class WindowMachineStateController : WindowController
             case MachineState.Status.Work:
                 // With no active order found, the time part stays empty.
                 OrderActiveState orderActiveState = OrderActiveState.Find(_machineState.OrderId);
-                string text = string.Empty;
+                string timeLeftStr = string.Empty;
                 if (orderActiveState != null)
                 {
-                    text = orderActiveState.TimeLeftStrWithNoDays();
+                    timeLeftStr = orderActiveState.TimeLeftStrWithNoDays();
                 }
                 if (_withColor)
                 {
-                    result = UIManager.BuildTextColor("Работает", "0DEE0DFF", _withColor) + "\n" + text;
+                    result = UIManager.BuildTextColor("Работает", "0DEE0DFF", _withColor) + "\n" + timeLeftStr;
                 }
                 else
                 {
-                    result = string.Format("Работает: {0}", text);
+                    result = string.Format("Работает: {0}", timeLeftStr);
                 }
                 break;
 
@@ -494,10 +494,10 @@ public class WindowMachineStateController : WindowController
     {
         // The controller is kept in a local because CloseWindow sets the field to null before the
         // machine manager gets it.
-        MachineController pMachineController = machineController;
+        MachineController machineControllerBak = machineController;
         try
         {
-            if ((bool)windowTileIniterMachineList && (bool)windowTileIniterMachineList.ParentWindowController)
+            if (windowTileIniterMachineList && windowTileIniterMachineList.ParentWindowController)
             {
                 // The parent list window is closed without going back to the current workshop,
                 // then its flag is restored so later closes keep their usual behaviour.
@@ -514,7 +514,7 @@ public class WindowMachineStateController : WindowController
         // This window closes before the move starts, so the move begins with no machine window
         // open.
         CloseWindow();
-        Singleton.Instance.machineManager.MoveMachine(pMachineController);
+        Singleton.Instance.machineManager.MoveMachine(machineControllerBak);
     }
 
     public void SellMachine()
@@ -523,15 +523,15 @@ public class WindowMachineStateController : WindowController
             string.Format("Вы действительно хотите продать станок за {0} руб?", machineController.MachineState.CalcSellPrice()),
             "Да",
             "Нет",
-            (UnityEngine.Events.UnityAction)delegate
+            delegate
             {
                 try
                 {
                     // The tile is hidden before the sale, while machineController still refers to
                     // the sold machine.
-                    if ((bool)windowTileIniterMachineList)
+                    if (windowTileIniterMachineList)
                     {
-                        Singleton.Instance.uiManager.HideUITileByState(machineController.MachineState, "MACHINE_LIST_TABID");
+                        Singleton.Instance.uiManager.HideUITileByState(machineController.MachineState, WindowTab.MACHINE_LIST_TABID);
                     }
                 }
                 catch
@@ -549,7 +549,7 @@ public class WindowMachineStateController : WindowController
             "Переместить станок из цеха на склад оборудования?",
             "Да",
             "Нет",
-            (UnityEngine.Events.UnityAction)delegate
+            delegate
             {
                 // On success the list window is rebuilt and this window closes. On failure a
                 // one-button dialog offers to close every window and open the equipment store.
@@ -558,7 +558,7 @@ public class WindowMachineStateController : WindowController
 
                     try
                     {
-                        if ((bool)windowTileIniterMachineList)
+                        if (windowTileIniterMachineList)
                         {
                             windowTileIniterMachineList.Init();
                         }
@@ -575,10 +575,10 @@ public class WindowMachineStateController : WindowController
                         "Недостаточно места на складе оборудования",
                         "На склад",
                         string.Empty,
-                        (UnityEngine.Events.UnityAction)delegate
+                        delegate
                         {
                             UIManager.CloseAllWindows();
-                            Singleton.Instance.uiManager.ShowDefaultWindow(2, 1);
+                            Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Store, 1);
                         });
                 }
             });

@@ -134,8 +134,7 @@ public class WindowOrdersInfoController : WindowController
     
     public string BuildOrderDescriptionString()
     {
-        string ret = string.Format("<color=#00ffff>{0}: </color>{1}", orderDescription.custName, orderDescription.description);
-        return ret;
+        return string.Format("<color=#00ffff>{0}: </color>{1}", orderDescription.custName, orderDescription.description);
     }
     
     public void InitWindowControlsIfActive()

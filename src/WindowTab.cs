@@ -72,7 +72,7 @@ public class WindowTab
 
             // If the sprite path is missing, Resources.Load returns null and the button image is
             // cleared rather than an error being thrown.
-            sprite = (Sprite)Resources.Load<Sprite>(_imageResourcePath);
+            sprite = Resources.Load<Sprite>(_imageResourcePath);
             image = tabButton.GetComponent<Image>();
             image.sprite = sprite;
         }

@@ -76,15 +76,14 @@ public class WindowTileIniter : MonoBehaviour {
 
 	// установить текст в UI-кнопке	
 	public virtual void SetTextButton(Button _button, string _txt) {
-		// Assumes the button has a direct child named TEXT_UINAME; the cast is redundant since
-		// GetComponent<Text> already returns Text.
-		Text text = (Text)_button.transform.Find(TEXT_UINAME).GetComponent<Text>();
+		// Assumes the button has a direct child named TEXT_UINAME.
+		Text text = _button.transform.Find(TEXT_UINAME).GetComponent<Text>();
 		if(text)
 			text.text = _txt;
 	}
 	// статическая версия метода
 	public static void SetTextButtonStc(Button _button, string _txt) {
-		Text text = (Text)_button.transform.Find(TEXT_UINAME).GetComponent<Text>();
+		Text text = _button.transform.Find(TEXT_UINAME).GetComponent<Text>();
 		if(text)
 			text.text = _txt;
 	}
@@ -94,7 +93,7 @@ public class WindowTileIniter : MonoBehaviour {
 		// An empty string is returned when the child has no Text component, which IsLockButtonTxt
 		// treats as unlocked.
 		string result = string.Empty;
-		Text text = (Text)_button.transform.Find(TEXT_UINAME).GetComponent<Text>();
+		Text text = _button.transform.Find(TEXT_UINAME).GetComponent<Text>();
 		if(text)
 			result = text.text;
 		return result;
@@ -107,18 +106,18 @@ public class WindowTileIniter : MonoBehaviour {
 		bool needScale = true;
 		if(itemDescription != null)
 			needScale = itemDescription.ScaleIcon();
-		RectTransform rectTransform = (RectTransform)_image.transform;
+		RectTransform imageRectTransform = (RectTransform)_image.transform;
 		if(needScale) {
 			// The prefab size is captured once, on the first scaled call, so a reused tile can
 			// restore it when a later item must not be scaled.
 			if(sizeDeltaSaved == Vector3.zero)
-				sizeDeltaSaved = rectTransform.sizeDelta;
+				sizeDeltaSaved = imageRectTransform.sizeDelta;
 			// The image is sized from the sprite's pixel rect, e.g. a 64x40 sprite with factor 1.5
 			// becomes 96x60.
-			rectTransform.sizeDelta = new Vector2(sprite.rect.width * _sizeFactor, sprite.rect.height * _sizeFactor);
+			imageRectTransform.sizeDelta = new Vector2(sprite.rect.width * _sizeFactor, sprite.rect.height * _sizeFactor);
 		} else {
 			if(sizeDeltaSaved != Vector3.zero)
-				rectTransform.sizeDelta = sizeDeltaSaved;
+				imageRectTransform.sizeDelta = sizeDeltaSaved;
 		}
 	}
 
@@ -174,11 +173,11 @@ public class WindowTileIniter : MonoBehaviour {
 		// bottom-right, so index 0 is the bottom edge and index 2 the top edge.
 		Vector3[] corners = new Vector3[4];
 		RectTransformGO.GetWorldCorners(corners);
-		Vector3 topLeft = corners[0];
-		Vector3 bottomRight = corners[2];
+		Vector3 bottomLeft = corners[0];
+		Vector3 topRight = corners[2];
 		// The tile counts as hidden only when its bottom edge is above the screen or its top edge
 		// is below it; partially visible tiles stay visible, and horizontal position is ignored.
-		if(RectTransformUtility.WorldToScreenPoint(null, topLeft).y > Screen.height || RectTransformUtility.WorldToScreenPoint(null, bottomRight).y < 0)
+		if(RectTransformUtility.WorldToScreenPoint(null, bottomLeft).y > Screen.height || RectTransformUtility.WorldToScreenPoint(null, topRight).y < 0)
 			isInScreenV = false;
 		return isInScreenV;
 	}

@@ -80,7 +80,7 @@ public class WindowTileIniterEmplList : WindowTileIniter {
 		// прогрессбар опыта
 		progressbarImage.fillAmount = manState.CalcExpValuePartOfOne();
 		// возможность апгрейда уровня
-		lvlUpButton.interactable = manState.lvl < 2 && progressbarImage.fillAmount >= 1;
+		lvlUpButton.interactable = manState.lvl < ManState.MAX_EMPL_LVLUP && progressbarImage.fillAmount >= 1;
 		// возможность оплаты з/п
 		paySalaryButton.interactable = manState.SalaryDebt > 0;
 		// возможность увольнения

@@ -72,13 +72,13 @@ public class WindowTileIniterMachineList : WindowTileIniter {
 	// получить текст статуса
 	public string GetStatusText() {
 		// результат
-		string statusText = string.Empty;
+		string statusTxt = string.Empty;
 		// находится ли станок на складе
 		if(MachineInStore())
-			statusText = "На складе";
+			statusTxt = "На складе";
 		else
-			statusText = WindowMachineStateController.GetMachineStateTxt(machineState);
-		return statusText;
+			statusTxt = WindowMachineStateController.GetMachineStateTxt(machineState);
+		return statusTxt;
 	}
 
 	// получить текст кнопки управления
@@ -212,7 +212,7 @@ public class WindowTileIniterMachineList : WindowTileIniter {
 			if(ParentWindowController)
 				ParentWindowController.CloseWindow();
 			// стандартное действие при открытии окна склада
-			Singleton.Instance.uiManager.ShowDefaultWindow(2, 1);
+			Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.Store, 1);
 		}
 	}
 

@@ -75,10 +75,10 @@ public class WindowTileIniterOrderInfoItem : WindowTileIniter {
 		// объект является описателем рабочего
 		if(itemDescription.GetType() == typeof(ManDescription)) {
 			// узнать тип рабочего
-			ManDescription descDac = (ManDescription) itemDescription;
+			ManDescription manDescription = (ManDescription) itemDescription;
 			// The type is compared exactly, so a subclass of ManDescription is not counted as an
 			// engineer.
-			isEngineer = descDac.ManType == ManState.ManType.Engineer;
+			isEngineer = manDescription.ManType == ManState.ManType.Engineer;
 		}
 		return isEngineer;
 	}
@@ -109,7 +109,7 @@ public class WindowTileIniterOrderInfoItem : WindowTileIniter {
 				}else {
 					// считаем что в одного старшего включены 3 обычных рабочих, округляем вверх,
 					// получаем кол-во комплектов
-					int missedEngineer = Mathf.CeilToInt((float)shortageEmpl / 3);
+					int missedEngineer = Mathf.CeilToInt((float)shortageEmpl / HRManager.ENGINEER_MACHINE_SERVICE);
 					// "доступное" кол-во рабочих с учетом обслуживания станков минус потребное кол-во технологов
 					realEmplCount = neededQtyEngineerByMachineService - missedEngineer;
 				}

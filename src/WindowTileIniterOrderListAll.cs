@@ -101,11 +101,11 @@ public class WindowTileIniterOrderListAll : WindowTileIniter {
 	// обновить состояние валидности всех активных окон покупки в ScrollRect
 	public static void UpdateStateAvailableAllActive() {
 		// для всех плиток заказов
-		WindowTileIniterOrderListAll[] array = GameObject.FindObjectsOfType<WindowTileIniterOrderListAll>();
+		WindowTileIniterOrderListAll[] tiles = GameObject.FindObjectsOfType<WindowTileIniterOrderListAll>();
 		// Refreshes every loaded tile of this type, including inactive ones only if
 		// FindObjectsOfType returns them; it is a full scene search, so it is not meant for
 		// per-frame use.
-		foreach(WindowTileIniterOrderListAll tile in array) {
+		foreach(WindowTileIniterOrderListAll tile in tiles) {
 			tile.UpdateStateAvailable();
 		}
 	}

@@ -74,8 +74,7 @@ public class WindowTileIniterResearch : WindowTileIniter {
 	// Обновляем тайл следующего исследования, если он создан, т.е. если найдется
 	protected void UpdateViewNextTile() 
 	{
-		ResearchDescription researchDescription = ResearchDescription;
-		ResearchDescription nextResearch = researchDescription.GetNextResearch();
+		ResearchDescription nextResearch = ResearchDescription.GetNextResearch();
 		// The FindObjectOfType check skips the full search when no research tiles exist in the
 		// scene.
 		if (nextResearch != null && FindObjectOfType<WindowTileIniterResearch>())
@@ -104,8 +103,8 @@ public class WindowTileIniterResearch : WindowTileIniter {
 	{
 		base.Init();
 
-		SetTextButton(buyRUBButton, itemDescription.priceRUB.ToString("0"));
-		SetTextButton(buyGoldButton, itemDescription.priceGold.ToString("0"));
+		SetTextButton(buyRUBButton, itemDescription.priceRUB.ToString(DEFAULT_PRICE_STR_FORMAT));
+		SetTextButton(buyGoldButton, itemDescription.priceGold.ToString(DEFAULT_PRICE_STR_FORMAT));
 
 		productDescriptionText.text = itemDescription.TileTxt();
 		

@@ -35,7 +35,7 @@ public class WindowTileIniterStoreMaterial : WindowTileIniter {
 		if (sceneObjectState != null) 
 		{
 			// Shows the count against a capacity of 8, for example 3/8.
-			qtyText.text = string.Format("{0}/{1}", materialStoreCellState.qty, 8);
+			qtyText.text = string.Format("{0}/{1}", materialStoreCellState.qty, MaterialManager.MAX_QTY_TILE_STORE_MATERIAL);
 		} 
 	}
 	

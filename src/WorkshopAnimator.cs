@@ -27,10 +27,10 @@ public class WorkshopAnimator : MonoBehaviour {
 			{
 				// FindObjectsOfTypeAll also finds inactive objects. The first one found becomes
 				// the instance, and the result is null if none is found.
-				WorkshopAnimator[] list = Resources.FindObjectsOfTypeAll<WorkshopAnimator>();
+				WorkshopAnimator[] animators = Resources.FindObjectsOfTypeAll<WorkshopAnimator>();
 				
-				if (list.Length > 0)
-					instance = list[0];
+				if (animators.Length > 0)
+					instance = animators[0];
 				else
 					Debug.LogError("WorkshopAnimator не найден");
 			}

@@ -65,8 +65,7 @@ public class WorkshopDescription : ItemDescription
 		Singleton.Instance.gameDataManager.workshopList.Add (new WorkshopState (Singleton.Instance.gameDataManager.GetNextWorkshopId(), typeOfWorkshop));
 		Singleton.Instance.gameDataManager.playerState.CommitBuyTrans(_currency, -PriceValue(_currency), 0);
 		UIManager.CloseAllWindows();
-		// 6 selects which default window reopens after the purchase.
-		Singleton.Instance.uiManager.ShowDefaultWindow(6);
+		Singleton.Instance.uiManager.ShowDefaultWindow((int)WindowDefaultController.DefaultWindowType.WorkshopGoToList);
 		PlayersTargetState.ProcessAllActive();
 	}
 

@@ -33,7 +33,7 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
         workshopId = _workshopId;
         // Only premium workshops and the one with id "1" start built. Others stay unbuilt until
         // UpdateStates has advanced them through constructingTime.
-        isConstructed = this.WorkshopDescription.isPremium || _workshopId == "1";
+        isConstructed = this.WorkshopDescription.isPremium || _workshopId == GameDataManager.DEFAULT_WORKSHOP_ID;
         totalTime = this.WorkshopDescription.constructingTime;
 
         // The field starts empty here, so the default name is always built. Example: id "3" gives
@@ -78,7 +78,7 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
     public void LoadWorkshop()
     {
         // Replaces the single global workshop with a new one for this id, then initializes it.
-        Singleton.Instance.workshop = new Workshop(WorkshopId, 25, 21);
+        Singleton.Instance.workshop = new Workshop(WorkshopId, Workshop.LenXWorkshopDefault, Workshop.LenYWorkshopDefault);
         Singleton.Instance.workshop.Init();
     }
     /// <summary>
@@ -95,8 +95,7 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
     /// <returns></returns>
     public GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = global::ItemDescription.ItemPrefabType.Default)
     {
-        GameObject _tile = Singleton.Instance.uiManager.prefabWindowTileWorkdhopGoTo;
-        return _tile;
+        return Singleton.Instance.uiManager.prefabWindowTileWorkdhopGoTo;
     }
     /// <summary>
     /// Получить состояние игрового объекта
@@ -162,8 +161,7 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
     }
     public string ConstructingProgressText()
     {
-        string _result = UIManager.Int2TimeStr(TimeLeftInt());
-        return _result;
+        return UIManager.Int2TimeStr(TimeLeftInt());
     }
     #endregion methods
     //----------------------------------------------------------------
@@ -188,8 +186,8 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
     {
         // Only workshops still under construction advance. FindAll builds a separate list, so the
         // loop is not affected when a state becomes constructed during it.
-        List<WorkshopState> _list = Singleton.Instance.gameDataManager.workshopList.FindAll(x => !x.isConstructed);
-        foreach (var state in _list)
+        List<WorkshopState> constructingList = Singleton.Instance.gameDataManager.workshopList.FindAll(x => !x.isConstructed);
+        foreach (var state in constructingList)
         {
             state.IncProcessedTime(true);
         }
