@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public abstract class EnlargerDescription : ItemDescription
 {
     // каталог для иконок MAN
-    public const string RESOURCES_PATH_MAN_ICONS = "WindowElements/" ;
+    public const string RESOURCES_PATH_ENLARGER_ICONS = "WindowElements/" ;
     public const string ENLARGER_ITEM_ID = "EnlargerIcon";
     public const string ENLARGER_TILE_TITLE = "Расширение склада";
 
@@ -30,7 +30,7 @@ public abstract class EnlargerDescription : ItemDescription
     }
     public override string ResourcesPath()
     {
-        return RESOURCES_PATH_MAN_ICONS;
+        return RESOURCES_PATH_ENLARGER_ICONS;
     }
     public override bool BuyMethod(Singleton.Currency _currency)
     {

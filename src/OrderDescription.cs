@@ -23,7 +23,7 @@ public class OrderDescription : ItemDescription
     public float qtyOrdered;
     public bool isPremium;
 
-    public const String RESOURCES_PATH_MACHINE_ICONS = "Orders/";
+    public const String RESOURCES_PATH_ORDER_ICONS = "Orders/";
 
     public const String VALID_ICON_NAME = "validOrderIcon";
     public const String INVALID_ICON_NAME = "invalidOrderIcon";
@@ -52,7 +52,7 @@ public class OrderDescription : ItemDescription
 
     public override string ResourcesPath()
     {
-        return RESOURCES_PATH_MACHINE_ICONS;
+        return RESOURCES_PATH_ORDER_ICONS;
     }
 
     public override Boolean BuyMethod(Singleton.Currency _currency)

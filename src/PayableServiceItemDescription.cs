@@ -29,7 +29,7 @@ public class PayableServiceItemDescription : ItemDescription
         OverhaulMachine
     }
 
-    public const String RESOURCES_PATH_MACHINE_ICONS = "PayableServiceIcons/";
+    public const String RESOURCES_PATH_PAYABLE_SERVICE_ICONS = "PayableServiceIcons/";
 
     /// <summary>
     /// Set only by BuyAll4OrderService; DoBuy casts it to an order for BuyAll.
@@ -82,7 +82,7 @@ public class PayableServiceItemDescription : ItemDescription
 
     public override String ResourcesPath()
     {
-        return RESOURCES_PATH_MACHINE_ICONS;
+        return RESOURCES_PATH_PAYABLE_SERVICE_ICONS;
     }
 
     public override String FullIconFileName()

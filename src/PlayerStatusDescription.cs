@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PlayerStatusDescription : ItemDescription
 {    
-    public const String RESOURCES_PATH_MAN_ICONS = "PlayerStatus/";
+    public const String RESOURCES_PATH_PLAYER_STATUS_ICONS = "PlayerStatus/";
 
     protected PlayerStatusManager.StatusType statusType;
 
@@ -38,7 +38,7 @@ public class PlayerStatusDescription : ItemDescription
 
     public override String ResourcesPath()
     {
-        return RESOURCES_PATH_MAN_ICONS;
+        return RESOURCES_PATH_PLAYER_STATUS_ICONS;
     }
 
     public override GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = ItemDescription.ItemPrefabType.Default)

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PlayersTargetDescription : ItemDescription
 {
-    public const String RESOURCES_PATH_MACHINE_ICONS = "PlayersTargets/";
+    public const String RESOURCES_PATH_PLAYERS_TARGET_ICONS = "PlayersTargets/";
 
     public PlayersTargetDescription(String _id)
         :base(_id)
@@ -17,7 +17,7 @@ public class PlayersTargetDescription : ItemDescription
     
     public override String ResourcesPath()
     {
-        return RESOURCES_PATH_MACHINE_ICONS;
+        return RESOURCES_PATH_PLAYERS_TARGET_ICONS;
     }
 
     public override Boolean BuyMethod(Singleton.Currency _currency)

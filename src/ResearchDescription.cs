@@ -79,7 +79,7 @@ public class ResearchDescription : ItemDescription
 
 	public ResearchType preResearchType;
 
-	public const string RESOURCES_PATH_MACHINE_ICONS = "Researches/";
+	public const string RESOURCES_PATH_RESEARCH_ICONS = "Researches/";
 
 	/// <summary>
 	/// Both the base item id and the icon file name are the enum name, so renaming a ResearchType
@@ -108,7 +108,7 @@ public class ResearchDescription : ItemDescription
 
 	public override string ResourcesPath()
 	{
-		return RESOURCES_PATH_MACHINE_ICONS;
+		return RESOURCES_PATH_RESEARCH_ICONS;
 	}
 
 	public override bool BuyMethod(Singleton.Currency _currency)

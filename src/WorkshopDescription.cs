@@ -23,7 +23,7 @@ public class WorkshopDescription : ItemDescription
 	/// </summary>
 	public float constructingTime = 172800;
 
-	public const string RESOURCES_PATH_MACHINE_ICONS = "WorkshopIcons/";
+	public const string RESOURCES_PATH_WORKSHOP_ICONS = "WorkshopIcons/";
 
 	public WorkshopDescription(Type _typeOfWorkshop) : base(_typeOfWorkshop.ToString())
 	{
@@ -39,7 +39,7 @@ public class WorkshopDescription : ItemDescription
 
 	public override string ResourcesPath()
 	{
-		return RESOURCES_PATH_MACHINE_ICONS;
+		return RESOURCES_PATH_WORKSHOP_ICONS;
 	}
 
 	public override bool BuyMethod(Singleton.Currency _currency)
