@@ -59,19 +59,19 @@ public class MEMessageResearchController : MEMessageContentController
 
 		switch (this.researchState.CurrentStatus)
 		{
-		case global::ResearchState.Status.None:
+		case ResearchState.Status.None:
 			this.buyRUBButton.gameObject.SetActive(true);
 			this.buyGoldButton.gameObject.SetActive(true);
 			this.doneTxt.gameObject.SetActive(false);
 			this.progressBackGround.gameObject.SetActive(false);
 			break;
-		case global::ResearchState.Status.Started:
+		case ResearchState.Status.Started:
 			this.buyRUBButton.gameObject.SetActive(false);
 			this.buyGoldButton.gameObject.SetActive(false);
 			this.doneTxt.gameObject.SetActive(false);
 			this.progressBackGround.gameObject.SetActive(true);
 			break;
-		case global::ResearchState.Status.Finished:
+		case ResearchState.Status.Finished:
 			this.buyRUBButton.gameObject.SetActive(false);
 			this.buyGoldButton.gameObject.SetActive(false);
 			this.doneTxt.gameObject.SetActive(true);

@@ -174,7 +174,7 @@ public class PlayersTargetHintManager
             {
                 // ShowMessage runs before the Add, so if it throws, the hint is not marked as
                 // shown and will be tried again on the next call.
-                MainEngineerMessageWindowController.Instance.ShowMessage(ConstructHintState(_hintType), global::PlayersTargetState.MessageType.Activate);
+                MainEngineerMessageWindowController.Instance.ShowMessage(ConstructHintState(_hintType), PlayersTargetState.MessageType.Activate);
                 //сохнарение в списке, что это сообщение было отображено
                 this.shownList.Add(_hintType);
             }

@@ -93,7 +93,7 @@ public class WorkshopState : SceneObjectState, IUIWindowTile
     /// Получить плитку (описатель плитки)
     /// </summary>
     /// <returns></returns>
-    public GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = global::ItemDescription.ItemPrefabType.Default)
+    public GameObject GetTilePrefab(ItemDescription.ItemPrefabType _prefabType = ItemDescription.ItemPrefabType.Default)
     {
         return Singleton.Instance.uiManager.prefabWindowTileWorkdhopGoTo;
     }
