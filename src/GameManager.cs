@@ -389,7 +389,7 @@ public class GameManager : MonoBehaviour
 
 					LoadWorkshop (_workshopId);
 				} else {
-					InfoActionDialogController.Instance().ShowDialog($"Выбранный цех еще не построен!", "Ок");
+					InfoActionDialogController.Instance().ShowDialog("Выбранный цех еще не построен!", InfoActionDialogController.LEFT_BUTTON_OK_TXT);
 				}
 			} else 
 			{
@@ -397,7 +397,7 @@ public class GameManager : MonoBehaviour
 			}
 		} else 
 		{
-			InfoActionDialogController.Instance().ShowDialog($"Вы уже находитесь в цехе № {_workshopId}!", "Ок");
+			InfoActionDialogController.Instance().ShowDialog($"Вы уже находитесь в цехе № {_workshopId}!", InfoActionDialogController.LEFT_BUTTON_OK_TXT);
 		}
 	}
 }

@@ -38,8 +38,8 @@ public class MaterialManager {
             },
             null,  
             true,
-            "#FFFFFFFF",
-            "#FFFFFFFF",
+            InfoActionDialogController.COLOR_WHITE_STRING,
+            InfoActionDialogController.COLOR_WHITE_STRING,
             "Выберите количество",
             maxQty,
             1,
@@ -174,9 +174,9 @@ public class MaterialManager {
                     },
                     null,
                     false,
-                    "#FFFFFFFF",
-                    "#FFFFFFFF",
-                    "Сообщение"
+                    InfoActionDialogController.COLOR_WHITE_STRING,
+                    InfoActionDialogController.COLOR_WHITE_STRING,
+                    InfoActionDialogController.DEFAULT_TITLE_TXT
                 );
                 PlayersTargetHintManager.ShowHint(PlayersTargetHintManager.HintType.SaleMaterialToClearStore);
                 return false;

@@ -63,7 +63,7 @@ public class OrderManager {
             // заказ был выполнен, невозможно отменить
             WindowOrdersInfoController.Instance().CloseIfActive();
             if (_showError) {
-                InfoActionDialogController.Instance().ShowDialog("Заказ уже выполнен", "Ок");
+                InfoActionDialogController.Instance().ShowDialog("Заказ уже выполнен", InfoActionDialogController.LEFT_BUTTON_OK_TXT);
             }
         }
     }

@@ -25,7 +25,7 @@ public class PlayersTargetEduState_BuyMaterial : PlayersTargetEduState {
 		
 		bool noLess = false;
 		
-		OrderDescription orderDescription = ( OrderDescription )Singleton.Instance.orderItemRepository.Find( OrderItemRepository.Id2OrderId( "1" ), false );
+		OrderDescription orderDescription = ( OrderDescription )Singleton.Instance.orderItemRepository.Find( OrderItemRepository.Id2OrderId( OrderDescription.FIRST_ORDER_ID ), false );
 		if ( orderDescription != null ) {
 			foreach ( MaterialDescription material in orderDescription.materialList.Keys ) {
 				int needQty = orderDescription.materialList[material];

@@ -63,14 +63,14 @@ public class SettingController : MonoBehaviour {
 		};
 		InfoActionDialogController.Instance ().ShowDialog (
 			"Весь прогресс будет потрян. Начать игру заново?", 
-			"Ок", 
+			InfoActionDialogController.LEFT_BUTTON_OK_TXT, 
 			"Отмена", 
 			action, 
 			null, 
 			false,
-			_leftButtonColor: "#FD5E5EFF",
-			_rightButtonColor: "#00FF56FF",
-			_title: "Сообщение"
+			_leftButtonColor: InfoActionDialogController.COLOR_RED_BUTTON_STRING,
+			_rightButtonColor: InfoActionDialogController.COLOR_GREEN_BUTTON_STRING,
+			_title: InfoActionDialogController.DEFAULT_TITLE_TXT
 		);
 	}
 

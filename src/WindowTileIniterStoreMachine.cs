@@ -56,12 +56,12 @@ public class WindowTileIniterStoreMachine : WindowTileIniter {
 					},
 					null,
 					false,
-					"#FFFFFFFF",
-					"#FFFFFFFF",
-					"Сообщение",
-					20,
-					1,
-					1
+					InfoActionDialogController.COLOR_WHITE_STRING,
+					InfoActionDialogController.COLOR_WHITE_STRING,
+					InfoActionDialogController.DEFAULT_TITLE_TXT,
+					InfoActionDialogController.DEFAULT_SLIDER_MAXVALUE,
+					InfoActionDialogController.DEFAULT_SLIDER_MINVALUE,
+					InfoActionDialogController.DEFAULT_SLIDER_MINVALUE
 				);
 			}	
 		);

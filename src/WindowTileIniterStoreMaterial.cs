@@ -60,9 +60,9 @@ public class WindowTileIniterStoreMaterial : WindowTileIniter {
 					}
 					,null,
 					true,
-					"#FFFFFFFF",
-					"#FFFFFFFF",
-					"Сообщение",
+					InfoActionDialogController.COLOR_WHITE_STRING,
+					InfoActionDialogController.COLOR_WHITE_STRING,
+					InfoActionDialogController.DEFAULT_TITLE_TXT,
 					(int)storeCellState.qty,
 					0,
 					(int)storeCellState.qty
