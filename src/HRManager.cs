@@ -163,7 +163,7 @@ public class HRManager
 
     /// <summary>
     /// Machines are counted per required worker level, and levels are visited in ascending order.
-    /// Each level needs ceil(n/ENGINEER_MACHINE_SERVICE) engineers. If the previous level left a remainder and the free
+    /// Each level needs ceil(n/3) engineers. If the previous level left a remainder and the free
     /// slots in this level's last group are at least that remainder, one engineer is saved, and
     /// the merged group's machines are the remainder carried to the next level.
     /// Example: counts {1:4, 2:2} give 2, then a remainder of 1; the next level's 2 leaves 1 free

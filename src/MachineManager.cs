@@ -154,7 +154,7 @@ public class MachineManager {
 
         // инженер
         if (machineState.engineerId == string.Empty) {
-            // An engineer inside can serve up to ENGINEER_MACHINE_SERVICE machines, so a partly loaded one is preferred
+            // An engineer inside can serve up to 3 machines, so a partly loaded one is preferred
             // over hiring from outside.
             ManState manState = Singleton.Instance.workshopState.workersInsideList.Find(x => x.manType == ManState.ManType.Engineer && x.lvl >= machineState.WorkersLvl && x.maintainedMachineCount < HRManager.ENGINEER_MACHINE_SERVICE && x.lvl >= _emplLvl);
             if (manState == null) {
